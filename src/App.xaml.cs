@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace FileToOracle
+{
+    /// <summary>
+    /// APP CLASS
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,582 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+using System.Data;
+using DataTransfer;
+using WpfAnimatedGif;
+
+namespace FileToOracle
+{
+    public partial class MainWindow : Window
+    {
+        private void DragDropGrid_Drop(object sender, DragEventArgs e)
+        {
+          
+
+            if (CurrentSession.IsFileOpen)
+            {
+                MessageBoxResult result = System.Windows.MessageBox.Show(this, "A file has already been selected.\nRemove the current file selected and try again.", "File Connection Error", MessageBoxButton.OK, MessageBoxImage.Information);
+
+                return;
+            }
+            if (e.Data.GetDataPresent(System.Windows.DataFormats.FileDrop))
+            {
+                string[] files = (string[])e.Data.GetData(DataFormats.FileDrop);
+                if (files != null)
+                {
+                    if (files.Length > 0)
+                    {
+                        string ExcelExtt = System.IO.Path.GetExtension(files[0]);
+                        string[] ExcelExtentions = new[] { ".txt", ".xls", ".xlsx", ".csv" };
+                        bool isValid = false;
+                        foreach (string Valid in ExcelExtentions)
+                            if (ExcelExtt.Trim().ToUpper() == Valid.Trim().ToUpper()) { isValid = true; }
+
+                        if (!(isValid))
+                        {
+                            MessageBoxResult result = System.Windows.MessageBox.Show(this, "The file extension (" + ExcelExtt + ") is not currently supported", "File Connection Error", MessageBoxButton.OK, MessageBoxImage.Error);
+
+                            return;
+                        }
+                        addFile(files[0]);
+                    }
+                }
+            }
+        }
+
+        private void txtFileNameValue_MouseLeave(object sender, MouseEventArgs e)
+        {
+            CurrentSession.thisPopUp.IsOpen = false;
+        }
+        private void txtFileNameValue_MouseEnter(object sender, MouseEventArgs e)
+        {
+            CurrentSession.thisPopUp.IsOpen = true;
+        }
+
+        private void selectFile_Click(object sender, RoutedEventArgs e)
+        {
+
+            if (CurrentSession.IsFileOpen)
+            {
+                System.Windows.MessageBox.Show(this, "A file has already been selected.\nRemove the current file selected and try again.", "Connection Test Result", MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
+
+            Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog();
+            openFileDialog.Filter = "Files|*.txt;*.csv;*.xls;*.xlsx|TEXT Files (*.txt)|*.txt|CSV Files (*.csv)|*.csv|XLS Files (*.xls)|*.xls|XLSX Files (*.xlsx)|*.xlsx";
+
+            bool? result = openFileDialog.ShowDialog();
+
+            if (result == true)
+            {
+                string fileName = openFileDialog.FileName;
+                addFile(fileName);
+            }
+        }
+
+        private void thisC_RemoveFile(object sender, RoutedEventArgs e)
+        {
+            #region RESET FILE TEST CONNECTION BUTTONS
+            CurrentSession.txtFilePath.Text = "";
+            CurrentSession.DragDropGrid.Children.Remove(CurrentSession.thisFileGrid);
+
+            BitmapImage logo = new BitmapImage();
+            logo.BeginInit();
+            logo.UriSource = new Uri("pack://application:,,,/Resources/dragdrop.gif");
+            logo.EndInit();
+            ImageBrush bkimg = new ImageBrush(logo);
+            bkimg.Stretch = Stretch.Fill;
+            CurrentSession.DragDropGrid.Background = bkimg;
+            CurrentSession.DragDropGrid.AllowDrop = true;
+            CurrentSession.IsFileOpen = false;
+            #endregion
+
+            #region CLOSING CONNECTIONS 
+            if (CurrentSession.FileConnectionExcel != null)
+            {
+                CurrentSession.FileConnectionExcel.Close();
+            }
+            if (CurrentSession.FileConnectionTxt != null)
+            {
+                CurrentSession.FileConnectionTxt.Close();
+                CurrentSession.FileConnectionTxt = null;
+            }
+            if (CurrentSession.FileConnectionCsv != null)
+            {
+                CurrentSession.FileConnectionCsv.Close();
+                CurrentSession.FileConnectionCsv = null;
+            }
+
+
+            #endregion
+
+            #region RESETING CONNECTION TEST STATUS
+            if (CurrentSession.thisCMB07 != null)
+                CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB07);
+
+                    // ======= ErrorCrossButton =======
+                    Style ErrorCrossStyle = ErrorCrossTab["ErrorCrossButton"] as Style;
+                    CurrentSession.thisCMB06 = new ErrorCrossButton();
+                    CurrentSession.thisCMB06.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                    CurrentSession.thisCMB06.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                    CurrentSession.thisCMB06.Style = ErrorCrossStyle;
+                    CurrentSession.thisCMB06.Width = 15;
+                    CurrentSession.thisCMB06.Height = 15;
+                    CurrentSession.thisCMB06.IsEnabled = true;
+                    CurrentSession.thisCMB06.Name = "checkMbRes";
+
+                    Grid.SetRow(CurrentSession.thisCMB06, 0);
+                    Grid.SetColumn(CurrentSession.thisCMB06, 2);
+                    CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB06);
+                    CurrentSession.thisCMB07 = null;
+                }));
+
+
+            CurrentSession.imgFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            {
+                ImageBehavior.SetAnimatedSource(CurrentSession.imgFileCurrentAction, null);
+            }));
+            CurrentSession.lblFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            {
+                CurrentSession.lblFileCurrentAction.Content = "";
+            }));
+            CurrentSession.lblFileConnectionResult.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            {
+                CurrentSession.lblFileConnectionResult.Content = "Not Connected";
+            }));
+            #endregion
+        }
+
+        public void TestFileConnection_Click(object sender, RoutedEventArgs e)
+        {
+            CurrentSession.lblFileCurrentAction.Content = "Please Wait";
+            if (!(String.IsNullOrEmpty(CurrentSession.strFileName)))
+            {
+                if ((CurrentSession.txtFileNameValue != null) || (CurrentSession.thisTxtBlockFileName != null) || (CurrentSession.lblFileTypeValue != null))
+                {
+
+                    if (CurrentSession.txtFilePath.Text.Trim().ToUpper() != CurrentSession.txtFileNameValue.Text.Trim().ToUpper())
+                    {
+                        CurrentSession.strFileName = CurrentSession.txtFilePath.Text.Trim();
+                        CurrentSession.txtFileNameValue.Text = System.IO.Path.GetFileName(CurrentSession.strFileName);
+                        CurrentSession.thisTxtBlockFileName.Text = System.IO.Path.GetFileName(CurrentSession.strFileName);
+                        CurrentSession.lblFileTypeValue.Content = System.IO.Path.GetExtension(CurrentSession.strFileName);
+                    }
+                }
+            }
+
+
+
+
+            #region CURRENT FADER GIF
+            CurrentSession.imgFileCurrentAction.Width = 23;
+            CurrentSession.imgFileCurrentAction.Height = 23;
+            // Imaging
+            BitmapImage logo = new BitmapImage();
+            logo.BeginInit();
+            logo.UriSource = new Uri("pack://application:,,,/Resources/image-ring_8.gif");
+            logo.EndInit();
+
+            ImageBehavior.SetAnimatedSource(CurrentSession.imgFileCurrentAction, logo);
+            #endregion
+
+            CurrentSession.ConnectionFileTestWorker = new BackgroundWorker();
+            CurrentSession.ConnectionFileTestWorker.DoWork += new DoWorkEventHandler(ConnectionFileTestWorker_DoWork);
+            CurrentSession.ConnectionFileTestWorker.RunWorkerAsync();
+
+        }
+
+        #region TESTING FILE CONNECTION
+        private void ConnectionFileTestWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            CurrentSession.txtFilePath.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            {
+                CurrentSession.strFileName = CurrentSession.txtFilePath.Text;
+            }));
+            try
+            {
+                string strExtension = System.IO.Path.GetExtension(CurrentSession.strFileName);
+                switch (strExtension.ToUpper())
+                {
+                    case ".TXT":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Text;
+                        break;
+                    case ".CSV":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Csv;
+                        break;
+                    case ".XLS":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Excel;
+                        break;
+                    case ".XLSX":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Excel;
+                        break;
+
+                }
+                if (CurrentSession.FileType == TransferSession.FileConnectionType.Text)
+                {
+                    Microsoft.VisualBasic.FileIO.TextFieldParser FileConnectionTxt = new Microsoft.VisualBasic.FileIO.TextFieldParser(CurrentSession.strFileName);
+                    FileConnectionTxt.Close();
+                }
+                else if (CurrentSession.FileType == TransferSession.FileConnectionType.Csv)
+                {
+                    Microsoft.VisualBasic.FileIO.TextFieldParser FileConnectionCsv = new Microsoft.VisualBasic.FileIO.TextFieldParser(CurrentSession.strFileName);
+                    FileConnectionCsv.Close();
+
+                }
+                else if (CurrentSession.FileType == TransferSession.FileConnectionType.Excel)
+                {
+                    if (!IsMicrosoftAccessInstalled(CurrentSession.strFileName))
+                    {
+                        throw new Exception("Microsoft Access Engine is not Installed.");
+                    }
+
+                    // Excel Connection..
+                    string ExcelConnection = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0} ; Extended Properties=\"Excel 12.0;HDR=No;IMEX=1;ImportedMixedTypes=Text;\"", CurrentSession.strFileName);
+                    System.Data.OleDb.OleDbConnection FileConnectionExcel = new System.Data.OleDb.OleDbConnection(ExcelConnection);
+                    FileConnectionExcel.Open();
+                    FileConnectionExcel.Close();
+                }
+                else
+                {
+                    throw new Exception("No file has been selected to process.");
+                }
+
+                                #region CHANING THE BUTTONS ON SUCCESS
+                this.CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                    new Action(() =>
+                    {
+                        if (CurrentSession.thisCMB09 == null)
+                        {
+
+                            CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB08);
+
+
+                            // ======= CheckMarkButton =======
+                            Style CheckMarkStyle = CheckMarkTab["CheckMarkButton"] as Style;
+                            CurrentSession.thisCMB09 = new CheckMarkButton();
+                            CurrentSession.thisCMB09.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.thisCMB09.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.thisCMB09.Style = CheckMarkStyle;
+                            CurrentSession.thisCMB09.Width = 15;
+                            CurrentSession.thisCMB09.Height = 15;
+                            CurrentSession.thisCMB09.IsEnabled = true;
+                            CurrentSession.thisCMB09.Name = "checkMbCon";
+
+                            Grid.SetRow(CurrentSession.thisCMB09, 1);
+                            Grid.SetColumn(CurrentSession.thisCMB09, 2);
+                            CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB09);
+
+                        }
+                        CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.imgFileCurrentAction);
+
+
+                        CurrentSession.imgFileCurrentAction = new System.Windows.Controls.Image();
+                        CurrentSession.imgFileCurrentAction.Width = 23;
+                        CurrentSession.imgFileCurrentAction.Height = 23;
+                        CurrentSession.imgFileCurrentAction.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                        CurrentSession.thisGrid6_0.Children.Add(CurrentSession.imgFileCurrentAction);
+                        Grid.SetRow(CurrentSession.imgFileCurrentAction, 2);
+                        Grid.SetColumn(CurrentSession.imgFileCurrentAction, 1);
+                        CurrentSession.lblFileCurrentAction.Content = "";
+                    }));
+
+                CurrentSession.lblFileConnectionTestResult.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                        {
+                            CurrentSession.lblFileConnectionTestResult.Content = "Success";
+                        }));
+
+                CurrentSession.imgFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                        {
+                            ImageBehavior.SetAnimatedSource(CurrentSession.imgFileCurrentAction, null);
+                        }));
+
+                CurrentSession.lblFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                        {
+                            CurrentSession.lblFileCurrentAction.Content = "";
+                        }));
+                #endregion
+
+                this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                    {
+                        MessageBoxResult result = System.Windows.MessageBox.Show(this, "File Connection Test Successful!", "Connection Test Result", MessageBoxButton.OK, MessageBoxImage.Information);
+                    }));
+            }
+            catch (Exception ex)
+            {
+                #region CHANING THE BUTTONS ON ERROR
+                if (CurrentSession.thisCMB09 != null)
+                    CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                                    {
+                                        CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB09);
+
+                                        // ======= ErrorCrossButton =======
+                                        Style ErrorCrossStyle = ErrorCrossTab["ErrorCrossButton"] as Style;
+                                        CurrentSession.thisCMB08 = new ErrorCrossButton();
+                                        CurrentSession.thisCMB08.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                                        CurrentSession.thisCMB08.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                                        CurrentSession.thisCMB08.Style = ErrorCrossStyle;
+                                        CurrentSession.thisCMB08.Width = 15;
+                                        CurrentSession.thisCMB08.Height = 15;
+                                        CurrentSession.thisCMB08.IsEnabled = true;
+                                        CurrentSession.thisCMB08.Name = "checkMbRes";
+
+                                        Grid.SetRow(CurrentSession.thisCMB08, 1);
+                                        Grid.SetColumn(CurrentSession.thisCMB08, 2);
+                                        CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB08);
+                                        CurrentSession.thisCMB09 = null;
+                                    }));
+
+
+                CurrentSession.imgFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    ImageBehavior.SetAnimatedSource(CurrentSession.imgFileCurrentAction, null);
+                }));
+                CurrentSession.lblFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    CurrentSession.lblFileCurrentAction.Content = "";
+                }));
+
+                this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                    Error.showError(ex, this)
+                ));
+
+                CurrentSession.lblFileConnectionTestResult.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    CurrentSession.lblFileConnectionTestResult.Content = "Failure";
+                }));
+                #endregion
+            }
+
+        }
+
+        #endregion
+
+        #region Connect FILE
+        public void FileConnect_Click(object sender, RoutedEventArgs e)
+        {
+            CurrentSession.lblFileCurrentAction.Content = "Please Wait";
+            if (!(String.IsNullOrEmpty(CurrentSession.strFileName)))
+            {
+                if ((CurrentSession.txtFileNameValue != null) || (CurrentSession.thisTxtBlockFileName != null) || (CurrentSession.lblFileTypeValue != null))
+                {
+
+                    if (CurrentSession.txtFilePath.Text.Trim().ToUpper() != CurrentSession.txtFileNameValue.Text.Trim().ToUpper())
+                    {
+                        CurrentSession.strFileName = CurrentSession.txtFilePath.Text.Trim();
+                        CurrentSession.txtFileNameValue.Text = System.IO.Path.GetFileName(CurrentSession.strFileName);
+                        CurrentSession.thisTxtBlockFileName.Text = System.IO.Path.GetFileName(CurrentSession.strFileName);
+                        CurrentSession.lblFileTypeValue.Content = System.IO.Path.GetExtension(CurrentSession.strFileName);
+                    }
+                }
+            }
+
+
+
+
+            #region CURRENT FADER GIF
+            CurrentSession.imgFileCurrentAction.Width = 23;
+            CurrentSession.imgFileCurrentAction.Height = 23;
+            // Imaging
+            BitmapImage logo = new BitmapImage();
+            logo.BeginInit();
+            logo.UriSource = new Uri("pack://application:,,,/Resources/image-ring_8.gif");
+            logo.EndInit();
+
+            ImageBehavior.SetAnimatedSource(CurrentSession.imgFileCurrentAction, logo);
+            #endregion
+
+            CurrentSession.ConnectionFileWorker = new BackgroundWorker();
+            CurrentSession.ConnectionFileWorker.DoWork += new DoWorkEventHandler(ConnectionFileWorker_DoWork);
+            CurrentSession.ConnectionFileWorker.RunWorkerAsync();
+
+        }
+
+        #region CONNECTING TO FILE
+        private void ConnectionFileWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            CurrentSession.txtFilePath.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            {
+                CurrentSession.strFileName = CurrentSession.txtFilePath.Text;
+            }));
+            try
+            {
+                string strExtension = System.IO.Path.GetExtension(CurrentSession.strFileName);
+                switch (strExtension.ToUpper())
+                {
+                    case ".TXT":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Text;
+                        break;
+                    case ".CSV":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Csv;
+                        break;
+                    case ".XLS":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Excel;
+                        break;
+                    case ".XLSX":
+                        CurrentSession.FileType = TransferSession.FileConnectionType.Excel;
+                        break;
+
+                }
+                if (CurrentSession.FileType == TransferSession.FileConnectionType.Text)
+                {
+
+                    CurrentSession.FileConnectionTxt = new Microsoft.VisualBasic.FileIO.TextFieldParser(CurrentSession.strFileName);
+                }
+                else if (CurrentSession.FileType == TransferSession.FileConnectionType.Csv)
+                {
+
+                    CurrentSession.FileConnectionCsv = new Microsoft.VisualBasic.FileIO.TextFieldParser(CurrentSession.strFileName);
+
+                }
+                else if (CurrentSession.FileType == TransferSession.FileConnectionType.Excel)
+                {
+                    if (!IsMicrosoftAccessInstalled(CurrentSession.strFileName))
+                    {
+                        throw new Exception("Microsoft Access Engine is not Installed.");
+                    }
+
+                    // Excel Connection..
+                    string ExcelConnection = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0} ; Extended Properties=\"Excel 12.0;HDR=No;IMEX=1;ImportedMixedTypes=Text;\"", CurrentSession.strFileName);
+                    CurrentSession.FileConnectionExcel = new System.Data.OleDb.OleDbConnection(ExcelConnection);
+                    CurrentSession.FileConnectionExcel.Open();
+                }
+                else
+                {
+                    throw new Exception("No file has been selected to process.");
+                }
+
+
+                #region CHANING THE BUTTONS ON SUCCESS
+                this.CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                    new Action(() =>
+                    {
+                        if (CurrentSession.thisCMB07 == null)
+                        {
+                            CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB06);
+                            // ======= CheckMarkButton =======
+                            Style CheckMarkStyle = CheckMarkTab["CheckMarkButton"] as Style;
+                            CurrentSession.thisCMB07 = new CheckMarkButton();
+                            CurrentSession.thisCMB07.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.thisCMB07.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.thisCMB07.Style = CheckMarkStyle;
+                            CurrentSession.thisCMB07.Width = 15;
+                            CurrentSession.thisCMB07.Height = 15;
+                            CurrentSession.thisCMB07.IsEnabled = true;
+                            CurrentSession.thisCMB07.Name = "checkMbCon";
+
+                            Grid.SetRow(CurrentSession.thisCMB07, 0);
+                            Grid.SetColumn(CurrentSession.thisCMB07, 2);
+                            CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB07);
+
+                        }
+                        CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.imgFileCurrentAction);
+
+                        CurrentSession.imgFileCurrentAction = new System.Windows.Controls.Image();
+                        CurrentSession.imgFileCurrentAction.Width = 23;
+                        CurrentSession.imgFileCurrentAction.Height = 23;
+                        CurrentSession.imgFileCurrentAction.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                        CurrentSession.thisGrid6_0.Children.Add(CurrentSession.imgFileCurrentAction);
+                        Grid.SetRow(CurrentSession.imgFileCurrentAction, 2);
+                        Grid.SetColumn(CurrentSession.imgFileCurrentAction, 1);
+                        CurrentSession.lblFileCurrentAction.Content = "";
+                    }));
+
+                CurrentSession.lblFileConnectionResult.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    CurrentSession.lblFileConnectionResult.Content = "Connected";
+                }));
+                CurrentSession.imgFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                        {
+                            ImageBehavior.SetAnimatedSource(CurrentSession.imgFileCurrentAction, null);
+                        }));
+
+                CurrentSession.lblFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                        {
+                            CurrentSession.lblFileCurrentAction.Content = "";
+                        }));
+                #endregion
+
+            }
+            catch (Exception ex)
+            {
+               
+               
+                #region CHANING THE BUTTONS ON ERROR
+                if (CurrentSession.FileConnectionExcel != null)
+                {
+                    CurrentSession.FileConnectionExcel.Close();
+                }
+                if (CurrentSession.FileConnectionTxt != null)
+                {
+                    CurrentSession.FileConnectionTxt.Close();
+                    CurrentSession.FileConnectionTxt = null;
+                }
+                if (CurrentSession.FileConnectionCsv != null)
+                {
+                    CurrentSession.FileConnectionCsv.Close();
+                    CurrentSession.FileConnectionCsv = null;
+                }
+
+                if (CurrentSession.thisCMB07 != null)
+                    CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                            {
+                                CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB07);
+
+                                Style ErrorCrossStyle = ErrorCrossTab["ErrorCrossButton"] as Style;
+                                CurrentSession.thisCMB06 = new ErrorCrossButton();
+                                CurrentSession.thisCMB06.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                                CurrentSession.thisCMB06.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                                CurrentSession.thisCMB06.Style = ErrorCrossStyle;
+                                CurrentSession.thisCMB06.Width = 15;
+                                CurrentSession.thisCMB06.Height = 15;
+                                CurrentSession.thisCMB06.IsEnabled = true;
+                                CurrentSession.thisCMB06.Name = "checkMbRes";
+
+                                Grid.SetRow(CurrentSession.thisCMB06, 0);
+                                Grid.SetColumn(CurrentSession.thisCMB06, 2);
+                                CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB06);
+                                CurrentSession.thisCMB07 = null;
+                            }));
+
+
+                CurrentSession.imgFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    ImageBehavior.SetAnimatedSource(CurrentSession.imgFileCurrentAction, null);
+                }));
+                CurrentSession.lblFileCurrentAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    CurrentSession.lblFileCurrentAction.Content = "";
+                }));
+
+                this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                        Error.showError(ex, this)
+                ));
+
+                CurrentSession.lblFileConnectionResult.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    CurrentSession.lblFileConnectionResult.Content = "Not Connected";
+                }));
+                #endregion
+            }
+
+        }
+
+        #endregion
+
+
+
+        #endregion
+
+
+    }
+
+}

@@ -1,0 +1,516 @@
+using AutoUpdaterDotNET;
+using DataTransfer;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Threading;
+using MessageBox = System.Windows.MessageBox;
+using Oracle.DataAccess.Client;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+using System.Diagnostics;
+using System.Collections.Concurrent;
+using System.ComponentModel;
+
+namespace FileToOracle
+{
+    public partial class MainWindow : System.Windows.Window
+    {
+        private static string EscapeSqlLiteral(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+
+        private void DataTransferWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+
+            #region General Request Setup
+
+            try
+            {
+                IsExecuting = true;
+
+
+                if (GetOptionForRecreateTableIfExistsFromExecutingSession)
+                {
+                    ExecutingSession.thisDBTools.RunQuery(
+                       @"
+          BEGIN
+           EXECUTE IMMEDIATE 'DROP TABLE ' || '" + EscapeSqlLiteral(ExecutingSession.DBName) + "." + EscapeSqlLiteral(GetOptionForSchemaTableNameFromExecutingSession) + @"';
+          EXCEPTION
+           WHEN OTHERS THEN
+              IF SQLCODE != -942 THEN
+                 RAISE;
+              END IF;
+          END;
+          ",
+                       4000
+                    );
+                }
+                else
+                {
+                    ExecutingSession.thisDBTools.RunQuery(
+                       @" 
+          SELECT table_name FROM dba_tables "+
+          @" WHERE OWNER = '" + EscapeSqlLiteral(ExecutingSession.DBName) + @"' AND TABLE_NAME = '" + EscapeSqlLiteral(GetOptionForSchemaTableNameFromExecutingSession) + @"';
+          ",
+                       4000
+                        );
+                    if(ExecutingSession.thisDBTools.m_objResultSet.Tables[0].Rows.Count > 0)
+                    {
+                        throw new Exception("The table "+ GetOptionForSchemaTableNameFromExecutingSession + " already exists and cannot be created without dropping it. Please drop table or choose option to recreate if it already exists");
+                    }
+                }
+
+
+                var dataRes = DataTransferWorker_GetFileData
+                    (
+                   );
+                var headers = dataRes.Item1;
+                var rows = dataRes.Item2;
+
+                Random heyRand = new Random();
+                int randVal = heyRand.Next(1, 10000);
+                string createStr = @"
+        recordId_session_"+randVal+@" NUMBER GENERATED ALWAYS as IDENTITY(START with 1 INCREMENT by 1),";
+                string insertStr = @"
+        insert into " + ExecutingSession.DBName +  "." + GetOptionForSchemaTableNameFromExecutingSession + "(";
+
+                string selectStr = "";
+                selectStr += "\nselect ";
+
+                String insertValues = "";
+                int placeholderCounter = 0;
+                //make create string and placeholders
+                foreach (var h in headers)
+                {
+                    createStr += @"
+          " + h + " varchar(" + GetOptionForTableColumnWidthFromExecutingSession + "),";
+                    insertStr += @"
+          " + h + ",";
+                    insertValues += @"
+          '{" + placeholderCounter + @"}',";
+                    placeholderCounter++;
+                    selectStr += "\n" + h + ",";
+                }
+
+                insertStr = insertStr.TrimEnd(',') + ") VALUES (" + insertValues.TrimEnd(',') + ")";
+                selectStr = selectStr.TrimEnd(',');
+                selectStr += "\nfrom " + ExecutingSession.DBName + "." + GetOptionForSchemaTableNameFromExecutingSession + " ";
+                createStr = createStr.TrimEnd(',');
+                createStr += @"
+        )";
+
+                ExecutingSession.thisDBTools.RunQuery(
+                     @"
+        Create Table " + ExecutingSession.DBName +  "." + GetOptionForSchemaTableNameFromExecutingSession + "(\r\n        " + createStr,
+                     4000);
+
+                List<string[]>[] objrows = null;
+                int m_nThreadCnt = GetOptionForMaxSimultaneousConnectionsFromExecutingSession;
+                int m_nRecPerThread = 0;
+                int mod = 0;
+
+                //initialize
+                ExecutingSession.m_NoOfThreadsNotYetCompleted = m_nThreadCnt;
+                ExecutingSession.m_NoOfRecordsAdded = 0;
+                ExecutingSession.m_NoTotalRecordsToBeAdded = rows.Count;
+
+                m_nRecPerThread = (int)Math.Floor(rows.Count / (float)m_nThreadCnt);
+                mod = (int)(rows.Count % (float)m_nThreadCnt);
+
+                objrows = DealRecords(rows.ToArray(), m_nRecPerThread, mod, m_nThreadCnt);
+
+                #endregion //General Request Setup
+
+                #region Acknowledgement
+
+                //operations       
+                ExecutingSession.thisProgBar.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    ExecutingSession.lblDataTransferStatus.Visibility = Visibility.Visible;
+                    ExecutingSession.lblDataTransferStatus.Content = "Transferring: " + 0 + " - " + ExecutingSession.m_NoTotalRecordsToBeAdded;
+                }));
+
+                ExecutingSession.lblDataTransferStatus.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    ExecutingSession.lblDataTransferStatus.Content = "Transferring: 0 - " + ExecutingSession.m_NoTotalRecordsToBeAdded;
+                }));
+
+                //Start up progress bar update worker
+                ExecutingSession.ProgressBarUpdaterWorker = new BackgroundWorker();
+                ExecutingSession.ProgressBarUpdaterWorker.DoWork += ProgressBarUpdaterWorker_DoWork;
+                ExecutingSession.ProgressBarUpdaterWorker.RunWorkerAsync();
+
+                #endregion //Acknowledgement
+
+                #region Execution
+
+                for (int Cntr = 0; Cntr < m_nThreadCnt; Cntr++)
+                {
+                    Thread objth = new Thread(new ParameterizedThreadStart(Thread_Process));
+                    if (Cntr <= objrows.Length - 1)
+                    {
+                        object[] thparams = { objrows[Cntr], ExecutingSession.thisDBTools.ConnectionStr
+
+                        , insertStr
+                        };
+                        objth.Start(thparams);
+                    }
+                    else
+                        objth.Start();
+                }
+
+                //Wait for execution to complete
+                ExecutingSession.eventHandler.WaitOne();
+
+                #endregion //Execution
+
+                #region Wrap up
+
+                //stop progress background worker
+                ExecutingSession.thisProgBar.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    ExecutingSession.thisProgBar.IsIndeterminate = true;
+                    ExecutingSession.thisProgBar.Visibility = Visibility.Hidden;
+                }));
+
+                ExecutingSession.lblDataTransferStatus.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    ExecutingSession.lblDataTransferStatus.Visibility = Visibility.Hidden;
+                }));
+
+                //swap cancel button for play
+                ExecutingSession.thisGrid7_2.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    ExecutingSession.thisGrid7_2.Children.Remove(ExecutingSession.thisStopBtn);
+                        #region Play Button
+                        Style playBtnSt = PlayTab["PlayButton"] as Style;
+
+                    ExecutingSession.thisPlayBtn = new PlayButton();
+                    ExecutingSession.thisPlayBtn.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+                    ExecutingSession.thisPlayBtn.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                    ExecutingSession.thisPlayBtn.Style = playBtnSt;
+                    ExecutingSession.thisPlayBtn.Width = 45;
+                    ExecutingSession.thisPlayBtn.Height = 45;
+                    ExecutingSession.thisPlayBtn.IsEnabled = true;
+                    ExecutingSession.thisPlayBtn.Click += thisPlayBtn_Click;
+                    Grid.SetRow(ExecutingSession.thisPlayBtn, 0);
+                    Grid.SetColumn(ExecutingSession.thisPlayBtn, 1);
+                    ExecutingSession.thisGrid7_2.Children.Add(ExecutingSession.thisPlayBtn);
+                        #endregion
+                   }));
+
+                if (ExecutingSession.m_abort == false)
+                {
+                    ExecutingSession.lblDataTransferResult.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        ExecutingSession.lblDataTransferResult.Content = "Data Transferred";
+                    }));
+
+                    //swapping query generation results
+                    ExecutingSession.lblQueryStatusResult.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        ExecutingSession.lblQueryStatusResult.Content = "Generated";
+                    }));
+                    ExecutingSession.txtQueryResult.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(()=>
+                    {
+                        ExecutingSession.txtQueryResult.Text = selectStr;
+                    }));
+
+                    if (ExecutingSession.thisCMB15 == null)
+                    {
+                        ExecutingSession.thisGrid11_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        {
+                            ExecutingSession.thisGrid11_0.Children.Remove(ExecutingSession.thisCMB14);
+                            #region CheckMark Button
+                            Style _imgSource = CheckMarkTab["CheckMarkButton"] as Style;
+                            ExecutingSession.thisCMB15 = new CheckMarkButton();
+                            ExecutingSession.thisCMB15.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.thisCMB15.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.thisCMB15.Style = _imgSource;
+                            ExecutingSession.thisCMB15.Width = 15;
+                            ExecutingSession.thisCMB15.Height = 15;
+                            ExecutingSession.thisCMB15.IsEnabled = true;
+                            ExecutingSession.thisCMB15.Name = "checkMbCon";
+                            Grid.SetRow(ExecutingSession.thisCMB15, 0);
+                            Grid.SetColumn(ExecutingSession.thisCMB15, 2);
+                            ExecutingSession.thisGrid11_0.Children.Add(ExecutingSession.thisCMB15);
+                            ExecutingSession.thisCMB14 = null;
+                            #endregion
+                        }));
+                    }
+
+                    if (ExecutingSession.thisCMB13 == null)
+                    {
+                        ExecutingSession.thisGrid8_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        {
+                            ExecutingSession.thisGrid8_0.Children.Remove(ExecutingSession.thisCMB12);
+                            #region CheckMark Button
+                            Style _imgSource = CheckMarkTab["CheckMarkButton"] as Style;
+                            ExecutingSession.thisCMB13 = new CheckMarkButton();
+                            ExecutingSession.thisCMB13.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.thisCMB13.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.thisCMB13.Style = _imgSource;
+                            ExecutingSession.thisCMB13.Width = 15;
+                            ExecutingSession.thisCMB13.Height = 15;
+                            ExecutingSession.thisCMB13.IsEnabled = true;
+                            ExecutingSession.thisCMB13.Name = "checkMbCon";
+                            Grid.SetRow(ExecutingSession.thisCMB13, 1);
+                            Grid.SetColumn(ExecutingSession.thisCMB13, 2);
+                            ExecutingSession.thisGrid8_0.Children.Add(ExecutingSession.thisCMB13);
+                            ExecutingSession.thisCMB12 = null;
+                            #endregion
+                        }));
+                    }
+                    
+                }
+                else
+                {
+
+                    ExecutingSession.txtQueryResult.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        ExecutingSession.txtQueryResult.Text = "";
+                    }));
+                    
+                    //swapping query generation results
+                    ExecutingSession.lblQueryStatusResult.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        ExecutingSession.lblQueryStatusResult.Content = "Not Generated";
+                    }));
+
+                    if (ExecutingSession.thisCMB14 == null)
+                    {
+                        ExecutingSession.thisGrid11_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        {
+                            ExecutingSession.thisGrid11_0.Children.Remove(ExecutingSession.thisCMB15);
+                            #region CheckMark Button
+                            Style _imgSource = ErrorCrossTab["ErrorCrossButton"] as Style;
+                            ExecutingSession.thisCMB14 = new ErrorCrossButton();
+                            ExecutingSession.thisCMB14.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.thisCMB14.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.thisCMB14.Style = _imgSource;
+                            ExecutingSession.thisCMB14.Width = 15;
+                            ExecutingSession.thisCMB14.Height = 15;
+                            ExecutingSession.thisCMB14.IsEnabled = true;
+                            ExecutingSession.thisCMB14.Name = "checkMbRes";
+                            Grid.SetRow(ExecutingSession.thisCMB14, 0);
+                            Grid.SetColumn(ExecutingSession.thisCMB14, 2);
+                            ExecutingSession.thisGrid11_0.Children.Add(ExecutingSession.thisCMB14);
+                            ExecutingSession.thisCMB15 = null;
+                            #endregion
+                        }));
+                    }
+
+                    //swapping data tranfer results
+                    ExecutingSession.lblDataTransferResult.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        ExecutingSession.lblDataTransferResult.Content = "Not Transferred";
+                    }));
+
+
+                    if (ExecutingSession.thisCMB12 == null)
+                    {
+                        ExecutingSession.thisGrid8_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        {
+                            ExecutingSession.thisGrid8_0.Children.Remove(ExecutingSession.thisCMB13);
+                            #region CheckMark Button
+                            Style _imgSource = ErrorCrossTab["ErrorCrossButton"] as Style;
+                            ExecutingSession.thisCMB12 = new ErrorCrossButton();
+                            ExecutingSession.thisCMB12.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.thisCMB12.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.thisCMB12.Style = _imgSource;
+                            ExecutingSession.thisCMB12.Width = 15;
+                            ExecutingSession.thisCMB12.Height = 15;
+                            ExecutingSession.thisCMB12.IsEnabled = true;
+                            ExecutingSession.thisCMB12.Name = "checkMbRes";
+                            Grid.SetRow(ExecutingSession.thisCMB12, 1);
+                            Grid.SetColumn(ExecutingSession.thisCMB12, 2);
+                            ExecutingSession.thisGrid8_0.Children.Add(ExecutingSession.thisCMB12);
+                            ExecutingSession.thisCMB13 = null;
+                            #endregion
+                        }));
+                    }
+
+
+                }
+                ExecutingSession.m_abort = false;
+
+                #endregion //Wrap up
+
+            }
+            catch (Exception error)
+            {
+
+                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    string exceptionHeading = "Data Transfer Error";
+                    String exceptionText = error.Message;
+                    new System.Windows.Controls.ContentControl().ShowMessageBox(exceptionHeading, exceptionText, "OK", "Cancel");
+                }));
+
+                ExecutingSession.m_abort = false;
+                return;
+            }
+            finally
+            {
+                IsExecuting = false;
+            }
+        }
+
+        private void ProgressBarUpdaterWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            bool IsIntermediate = true;
+
+            do
+            {
+                if (ExecutingSession.m_abort == true)
+                {
+                    ExecutingSession.lblDataTransferStatus.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(()=>
+                    {
+                        ExecutingSession.lblDataTransferStatus.Content = "Aborting..";
+                    }));
+                    ExecutingSession.thisProgBar.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        ExecutingSession.thisProgBar.IsIndeterminate = true;
+                    }));
+                    break;
+                }
+                else
+                {
+
+                    //update UI
+                    ExecutingSession.lblDataTransferStatus.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        ExecutingSession.lblDataTransferStatus.Content = "Transferring: " + ExecutingSession.m_NoOfRecordsAdded + " - " + ExecutingSession.m_NoTotalRecordsToBeAdded;
+                    }));
+
+                    ExecutingSession.thisProgBar.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    {
+                        int cnt = ExecutingSession.m_NoOfRecordsAdded;
+                        if (ExecutingSession.thisProgBar.Value >= ExecutingSession.thisProgBar.Maximum)
+                        {
+                            IsIntermediate = false;
+                        }
+                        if (cnt > 0)
+                        {
+                            double percent = (double)((double)cnt / (double)ExecutingSession.m_NoTotalRecordsToBeAdded);
+
+                            double specifiedVal = (double)(percent * ExecutingSession.Min_Max_Diff);
+
+                            double calcVal = ExecutingSession.thisProgBar.Minimum + specifiedVal;
+
+                            Debug.Print("Mimmum:  " + ExecutingSession.thisProgBar.Minimum);
+                            Debug.Print("Maximum:  " + ExecutingSession.thisProgBar.Maximum);
+                            Debug.Print("Difference:  " + ExecutingSession.Min_Max_Diff);
+                            Debug.Print("Records Added:  " + cnt);
+                            Debug.Print("Percentage:  " + percent);
+                            Debug.Print("SpecifiedVal:  " + specifiedVal);
+                            Debug.Print("CalcVal:  " + calcVal);
+                        }
+                    }));
+                }
+
+            } while (!IsIntermediate);
+
+        }
+
+        public List<string[]>[] DealRecords(string[][] preProcessedResultSet, int nPerThread, int nMod, int m_nThreadCntAux)
+        {
+            List<string[]>[] objrows = null;
+            List<int> modpartition = new List<int>();
+            for (int i = 0; i < m_nThreadCntAux; i++)
+                modpartition.Add(i < nMod ? 1 : 0);
+            int rowCnt = 0;
+            int datacounter = 0;
+            try
+            {
+                rowCnt = preProcessedResultSet.Length;
+
+                objrows = new List<string[]>[m_nThreadCntAux];
+                for (int i = 0; i < m_nThreadCntAux; i++)
+                {
+                    List<string[]> currentBuild = new List<string[]>();
+                    for (int s = 0; s < nPerThread + modpartition[i]; s++)
+                    {
+                        currentBuild.Add(preProcessedResultSet[datacounter]);
+                        datacounter++;
+                    }
+                    
+                    objrows[i] = currentBuild;
+
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return objrows;
+        }
+
+        private void Thread_Process(object obj)
+        {
+            object[] param = (object[])obj;
+            var chunk = (List<string[]>)param[0];
+            string connStr = (string)param[1];
+            string InsertStr = (string)param[2];
+            DbTools dbtools = null;
+            try
+            {
+                if (chunk != null)
+                {
+                    if (chunk.Count > 0)
+                    {
+                        dbtools = new DbTools();
+                        dbtools.ConnectionStr = connStr;
+                        dbtools.Connect();
+                        foreach (string[] row in chunk)
+                        {
+                            try
+                            {
+                                if (ExecutingSession.m_abort == true)
+                                    break;
+                                LogToDatabase(dbtools, InsertStr, row);
+                                Interlocked.Increment(ref ExecutingSession.m_NoOfRecordsAdded);
+                            }
+                            catch
+                            {
+                            }
+                        }
+                    }
+                }
+            }
+            catch
+            {
+            }
+            finally
+            {
+                if (Interlocked.Decrement(ref ExecutingSession.m_NoOfThreadsNotYetCompleted) == 0)
+                {
+                    ExecutingSession.eventHandler.Set();
+                }
+                if (dbtools != null)
+                {
+                    if (dbtools.IsConnected)
+                    {
+                        dbtools.CloseConnection();
+                    }
+                }
+            }
+        }
+
+        public void LogToDatabase(DbTools objDb, string sInsertStr, string[] values)
+        {
+            string sSql = "";
+            try
+            {
+                values = Array.ConvertAll(values, EscapeSqlLiteral);
+                sSql = String.Format(sInsertStr, values);
+                objDb.ExecuteSQL(sSql, 4000, null);
+            }
+            catch
+            {
+            }
+        }
+    }
+}
