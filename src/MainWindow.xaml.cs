@@ -339,8 +339,6 @@ namespace FileToOracle
             }
         }
 
-        public TransferSession ExecutingSession = null;
-
         void handle_close_session_click(object sender, RoutedEventArgs e)
         {
             int ThisIndex = this.TabSession.SelectedIndex;

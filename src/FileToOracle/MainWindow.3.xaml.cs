@@ -1,4 +1,3 @@
-using AutoUpdaterDotNET;
 using DataTransfer;
 using System;
 using System.Collections.Generic;

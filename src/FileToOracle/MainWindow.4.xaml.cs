@@ -65,7 +65,7 @@ namespace FileToOracle
                             {
                                 if (i == 0)
                                 {
-                                    List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.ColumnNameName == row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
+                                    List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
                                     if (jj.Count > 0)
                                     {
                                         int ii = jj.Max(x => x.IdxCol);
@@ -137,7 +137,7 @@ namespace FileToOracle
                                 {
                                     if (i == 0)
                                     {
-                                        List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.ColumnNameName == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
+                                        List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
                                         if (jj.Count > 0)
                                         {
                                             int ii = jj.Max(x => x.IdxCol);
@@ -219,7 +219,7 @@ namespace FileToOracle
                                 {
                                     if (i == 0)
                                     {
-                                        List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.ColumnNameName == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
+                                        List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
                                         if (jj.Count > 0)
                                         {
                                             int ii = jj.Max(x => x.IdxCol);
@@ -482,7 +482,7 @@ namespace FileToOracle
             {
                 this.TabSession.Items.RemoveAt(i);
             }
-            TabItemSession tabSelected = theseTabs.Find(delegate (TabItemSession x) { return x.Tag == strtag; });
+            TabItemSession tabSelected = theseTabs.Find(delegate (TabItemSession x) { return x.Index.ToString() == strtag; });
             theseTabs.Remove(tabSelected);
             int zindex = 0;
 

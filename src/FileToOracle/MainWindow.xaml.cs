@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using System.ComponentModel;
 using System.Data.OleDb;
 using System.Net.Cache;
-using AutoUpdaterDotNET;
 using DataTransfer;
 
 namespace FileToOracle

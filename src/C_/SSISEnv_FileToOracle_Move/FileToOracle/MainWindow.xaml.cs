@@ -15,7 +15,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using WpfAnimatedGif;
 using Oracle.DataAccess.Client;
-using AutoUpdaterDotNET;
 using Microsoft.VisualBasic;
 
 using DataTransfer;
