@@ -311,6 +311,10 @@ namespace FileToOracle
 
 
             public ProgressBar thisProgBar = null;
+            public double Min_Max_Diff
+            {
+                get { return thisProgBar.Maximum - thisProgBar.Minimum; }
+            }
 
             public Grid thisGrid7_2 = null;
 

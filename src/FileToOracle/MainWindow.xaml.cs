@@ -417,6 +417,11 @@ namespace FileToOracle
             }
         }
 
+        public void DBConnectionFailureAnnouncement(Exception databaseConnectionException)
+        {
+            MessageBox.Show(this, "The selected database cannot be used:\n" + databaseConnectionException.Message, "Database Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+        }
+
         #endregion
 
         #region File Details Controls
