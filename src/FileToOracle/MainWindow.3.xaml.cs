@@ -503,7 +503,6 @@ namespace FileToOracle
             string sSql = "";
             try
             {
-                values = Array.ConvertAll(values, EscapeSqlLiteral);
                 sSql = String.Format(sInsertStr, values);
                 objDb.ExecuteSQL(sSql, 4000, null);
             }
