@@ -233,8 +233,8 @@ namespace FileToOracle
                 thisSession.txtServerName.Text = thisND2.Attributes.GetNamedItem("ServerName", thisND2.OwnerDocument.BaseURI).Value;
                 thisSession.thisCheck.IsChecked = (thisND2.Attributes.GetNamedItem("UsesWindowsAuthentication", thisND2.OwnerDocument.BaseURI).Value == "1") ? true : false;
                 thisSession.UseWindowsAuthentication = (thisND2.Attributes.GetNamedItem("UsesWindowsAuthentication", thisND2.OwnerDocument.BaseURI).Value == "1") ? true : false;
-                thisSession.txtUsername.Text = DataTransfer.StringCipher.Decrypt(thisND2.Attributes.GetNamedItem("Username", thisND2.OwnerDocument.BaseURI).Value, "STRING_CIPHER_KEY_PLACEHOLDER");
-                thisSession.txtPassword.Password = DataTransfer.StringCipher.Decrypt(thisND2.Attributes.GetNamedItem("Password", thisND2.OwnerDocument.BaseURI).Value, "STRING_CIPHER_KEY_PLACEHOLDER");
+                thisSession.txtUsername.Text = DataTransfer.StringCipher.Decrypt(thisND2.Attributes.GetNamedItem("Username", thisND2.OwnerDocument.BaseURI).Value, "<session-passphrase>");
+                thisSession.txtPassword.Password = DataTransfer.StringCipher.Decrypt(thisND2.Attributes.GetNamedItem("Password", thisND2.OwnerDocument.BaseURI).Value, "<session-passphrase>");
             }
 
             Grid thisGridSavCon = new Grid();
