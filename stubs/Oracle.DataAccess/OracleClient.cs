@@ -12,7 +12,7 @@ using Npgsql;
 
 namespace Oracle.DataAccess.Client
 {
-    public class OracleConnection : IDisposable
+    public class OracleConnection
     {
         internal readonly NpgsqlConnection Connection;
 
@@ -71,11 +71,6 @@ namespace Oracle.DataAccess.Client
         public void Close()
         {
             Connection.Close();
-        }
-
-        public void Dispose()
-        {
-            Connection.Dispose();
         }
     }
 
