@@ -35,7 +35,7 @@ namespace FileToOracle {
                             "\'CTXSYS\', \'ORDSYS\', \'ORDDATA\', \'ORDPLUGINS\', \'SI_INFORMTN_SCHEMA\', \'MDSYS\', \'OLAPSYS\', \'MDD" +
                             "ATA\', \'LBACSYS\', \'DVSYS\', \'PDBADMIN\', \'HR\')", 4000);
                     if (((this.CurrentSession.CmbDataBasesAvail.Items.Count == 0) 
-                                || (this.CurrentSession.DBCount != this.CurrentSession.CmbDataBasesAvail.Items.Count))) {
+                                || (this.CurrentSession.DBCount != this.CurrentSession.thisDBTools.m_objResultSet.Tables[0].Rows.Count))) {
                         this.CurrentSession.DBCount = this.CurrentSession.thisDBTools.m_objResultSet.Tables[0].Rows.Count;
                         this.CurrentSession.CmbDataBasesAvail.Items.Clear();
                         foreach (System.Data.DataTable dataTable in this.CurrentSession.thisDBTools.m_objResultSet.Tables) {
@@ -113,7 +113,7 @@ namespace FileToOracle {
                             "\'CTXSYS\', \'ORDSYS\', \'ORDDATA\', \'ORDPLUGINS\', \'SI_INFORMTN_SCHEMA\', \'MDSYS\', \'OLAPSYS\', \'MDD" +
                             "ATA\', \'LBACSYS\', \'DVSYS\', \'PDBADMIN\', \'HR\')", 4000);
                     if (((this.CurrentSession.CmbDataBasesAvail.Items.Count == 0) 
-                                || (this.CurrentSession.DBCount != this.CurrentSession.CmbDataBasesAvail.Items.Count))) {
+                                || (this.CurrentSession.DBCount != this.CurrentSession.thisDBTools.m_objResultSet.Tables[0].Rows.Count))) {
                         this.CurrentSession.DBCount = this.CurrentSession.thisDBTools.m_objResultSet.Tables[0].Rows.Count;
                         this.CurrentSession.CmbDataBasesAvail.Items.Clear();
                         foreach (System.Data.DataTable dataTable in this.CurrentSession.thisDBTools.m_objResultSet.Tables) {

@@ -21,6 +21,11 @@ namespace FileToOracle
             return value == null ? null : value.Replace("'", "''");
         }
 
+        private static string QuoteIdentifier(string value)
+        {
+            return "\"" + value.ToUpperInvariant().Replace("\"", "\"\"") + "\"";
+        }
+
         private void DataTransferWorker_DoWork(object sender, DoWorkEventArgs e)
         {
 
@@ -85,13 +90,13 @@ namespace FileToOracle
                 foreach (var h in headers)
                 {
                     createStr += @"
-          " + h + " varchar(" + GetOptionForTableColumnWidthFromExecutingSession + "),";
+          " + QuoteIdentifier(h) + " varchar(" + GetOptionForTableColumnWidthFromExecutingSession + "),";
                     insertStr += @"
-          " + h + ",";
+          " + QuoteIdentifier(h) + ",";
                     insertValues += @"
-          '{" + placeholderCounter + @"}',";
+          :p" + placeholderCounter + @",";
                     placeholderCounter++;
-                    selectStr += "\n" + h + ",";
+                    selectStr += "\n" + QuoteIdentifier(h) + ",";
                 }
 
                 insertStr = insertStr.TrimEnd(',') + ") VALUES (" + insertValues.TrimEnd(',') + ")";
@@ -411,7 +416,7 @@ namespace FileToOracle
                     }));
                 }
 
-            } while (!IsIntermediate);
+            } while (!IsIntermediate && IsExecuting);
 
         }
 
@@ -481,6 +486,7 @@ namespace FileToOracle
             }
             catch
             {
+                ExecutingSession.m_abort = true;
             }
             finally
             {
@@ -503,11 +509,19 @@ namespace FileToOracle
             string sSql = "";
             try
             {
-                sSql = String.Format(sInsertStr, values);
-                objDb.ExecuteSQL(sSql, 4000, null);
+                sSql = sInsertStr;
+                OracleParameter[] parameters = new OracleParameter[values.Length];
+                for (int i = 0; i < values.Length; i++)
+                {
+                    parameters[i] = new OracleParameter();
+                    parameters[i].ParameterName = "p" + i;
+                    parameters[i].Value = (object)values[i] ?? DBNull.Value;
+                }
+                objDb.ExecuteSQL(sSql, 4000, parameters);
             }
             catch
             {
+                ExecutingSession.m_abort = true;
             }
         }
     }

@@ -84,7 +84,7 @@ namespace FileToOracle
                                 }
                                 else
                                 {
-                                    values[j] = this.FormatSQLString(row.ItemArray[j].ToString());
+                                    values[j] = row.ItemArray[j].ToString();
                                 }
                             }
                             if (i > 0)
@@ -98,7 +98,7 @@ namespace FileToOracle
                     }
                     catch (Exception ex)
                     {
-
+                        throw;
                     }
                 }
                 #endregion
@@ -159,7 +159,7 @@ namespace FileToOracle
                                     {
                                         if (idxInner < headerNames.Length)
                                         {
-                                            values[idxInner] = this.FormatSQLString(field.ToString());
+                                            values[idxInner] = field.ToString();
                                             idxInner++;
                                         }
                                     }
@@ -183,6 +183,7 @@ namespace FileToOracle
                         {
                             this.ExecutingSession.FileConnectionTxt = null;
                         }
+                        throw;
 
                     }
                 }
@@ -240,7 +241,7 @@ namespace FileToOracle
                                     {
                                         if (idxInner < headerNames.Length)
                                         {
-                                            values[idxInner] = this.FormatSQLString(field.ToString());
+                                            values[idxInner] = field.ToString();
                                             idxInner++;
                                         }
                                     }
@@ -264,6 +265,7 @@ namespace FileToOracle
                         {
                             this.ExecutingSession.FileConnectionCsv = null;
                         }
+                        throw;
                     }
                 }
                 #endregion
@@ -314,7 +316,7 @@ namespace FileToOracle
                                 }
                                 else
                                 {
-                                    values[j] = this.FormatSQLString(row.ItemArray[j].ToString());
+                                    values[j] = row.ItemArray[j].ToString();
                                 }
                             }
                             if (i > 0)
@@ -328,7 +330,7 @@ namespace FileToOracle
                     }
                     catch (Exception ex)
                     {
-
+                        throw;
                     }
                 }
                 #endregion
@@ -373,7 +375,7 @@ namespace FileToOracle
                                     {
                                         if (idxInner < headerNames.Length)
                                         {
-                                            values[idxInner] = this.FormatSQLString(field.ToString());
+                                            values[idxInner] = field.ToString();
                                             idxInner++;
                                         }
                                     }
@@ -397,6 +399,7 @@ namespace FileToOracle
                         {
                             this.ExecutingSession.FileConnectionTxt = null;
                         }
+                        throw;
 
                     }
                 }
@@ -439,7 +442,7 @@ namespace FileToOracle
                                     {
                                         if (idxInner < headerNames.Length)
                                         {
-                                            values[idxInner] = this.FormatSQLString(field.ToString());
+                                            values[idxInner] = field.ToString();
                                             idxInner++;
                                         }
                                     }
@@ -463,6 +466,7 @@ namespace FileToOracle
                         {
                             this.ExecutingSession.FileConnectionCsv = null;
                         }
+                        throw;
                     }
                 }
                 #endregion

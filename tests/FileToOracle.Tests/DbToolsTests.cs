@@ -1,5 +1,6 @@
 using System;
 using DataTransfer;
+using Oracle.DataAccess.Client;
 using Xunit;
 
 namespace FileToOracle.Tests
@@ -31,7 +32,10 @@ namespace FileToOracle.Tests
 
             string table = "fto_" + Guid.NewGuid().ToString("N");
             dbTools.ExecuteSQL("create table " + table + " (name varchar(250))", 4000, null);
-            dbTools.ExecuteSQL("insert into " + table + " (name) values ('O''Brien')", 4000, null);
+            OracleParameter name = new OracleParameter();
+            name.ParameterName = "p0";
+            name.Value = "O'Brien";
+            dbTools.ExecuteSQL("insert into " + table + " (name) values (:p0)", 4000, new[] { name });
             dbTools.RunQuery("select name from " + table, 4000);
             Assert.Equal("O'Brien", dbTools.m_objResultSet.Tables[0].Rows[0]["name"]);
 
