@@ -507,15 +507,5 @@ namespace FileToOracle
                 }
             }
         }
-
-
-        private String FormatSQLString(String thisStr)
-        {
-            if (!String.IsNullOrEmpty(thisStr))
-            {
-                return thisStr.Replace("'", "''");
-            }
-            return thisStr;
-        }
     }
 }
