@@ -1,511 +1,318 @@
+using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.Data.Common;
+using System.Data.Odbc;
+using System.Data.SqlClient;
+using System.Net.Sockets;
+using System.Security.Principal;
 using System.Windows;
+using System.Windows.Automation.Peers;
+using System.Windows.Automation.Provider;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Windows.Threading;
 using System.Windows.Media.Animation;
-
-
+using WpfAnimatedGif;
+using Oracle.DataAccess.Client;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.FileIO;
-using Microsoft.Win32;
-using System.ComponentModel;
-using System.Data.Odbc;
-using System.Data.OleDb;
-
-using System.Threading;
-
-using System.Windows.Markup;
-
-using System.Text.RegularExpressions;
-
 
 using DataTransfer;
 
-
 namespace FileToOracle
 {
-	/// <summary>
-	/// Interaction logic for MainWindow.xaml
-	/// </summary>
-	public partial class MainWindow : Window {
-        public static RoutedCommand Command1 = new RoutedCommand();
-        public static RoutedCommand Command2 = new RoutedCommand();
-
-        public class TabItemSession
-        {
-            private string m_title = "";
-            public static void setMainWindow(MainWindow main)
-            {
-                m_window = main;
-            }
-            public static MainWindow m_window = null;
-            private string m_previous_title = "";
-            private int m_index = 0;
-            private TabItem m_tab = null;
-            private TransferSession m_transferSession = null;
-
-
-            public string Title
-            {
-                get { return m_title; }
-                set { m_title = value; }
-            }
-            public int Index
-            {
-                get { return m_index; }
-                set { m_index = value; }
-            }
-            public TabItem Tab
-            {
-                get { return m_tab; }
-                set { m_tab = value; }
-            }
-            public string Previous_title
-            {
-                get { return m_previous_title; }
-                set { m_previous_title = value; }
-            }
-            public TransferSession TransferSession
-            {
-                get { return this.m_transferSession; }
-                set { this.m_transferSession = value; }
-            }
-
-            public TabItemSession(string sTitle,
-                int nIndex,
-                System.Windows.Controls.TabItem oTab,
-                TransferSession oTransferSession)
-            {
-                this.Title = sTitle;
-                this.Previous_title = sTitle;
-                this.Index = nIndex;
-                this.Tab = oTab;
-                this.m_transferSession = oTransferSession;
-            }
-            public void ReconfigureButtons() {
-                Tab.Tag = Index.ToString();
-                Grid MyGrid = new Grid();
-                RowDefinition Row0 = new RowDefinition();
-                Row0.Height = new GridLength(25, GridUnitType.Pixel);
-                MyGrid.RowDefinitions.Add(Row0);
-                ColumnDefinition C1Colum2 = new ColumnDefinition();
-                C1Colum2.Width = new System.Windows.GridLength(0, GridUnitType.Auto);
-                ColumnDefinition C1Colum3 = new ColumnDefinition();
-                C1Colum3.Width = new System.Windows.GridLength(25, GridUnitType.Pixel);
-                ColumnDefinition C1Colum5 = new ColumnDefinition();
-                C1Colum5.Width = new System.Windows.GridLength(25, GridUnitType.Pixel);
-
-                MyGrid.ColumnDefinitions.Add(C1Colum2);
-                MyGrid.ColumnDefinitions.Add(C1Colum3);
-                MyGrid.ColumnDefinitions.Add(C1Colum5);
-
-                MyGrid.ClipToBounds = true;
-                Label thisTitleLabel = new Label();
-                thisTitleLabel.Content = Previous_title;
-
-                MyGrid.Children.Add(thisTitleLabel);
-                Grid.SetRow(thisTitleLabel, 0);
-                Grid.SetColumn(thisTitleLabel, 0);
-
-                Style StyleCrossButton = m_window.CloseTab["CrossButton"] as Style;
-                CrossButton thisCrossButton = new CrossButton();
-                thisCrossButton.Style = StyleCrossButton;
-                thisCrossButton.Width = 15;
-                thisCrossButton.Height = 15;
-                thisCrossButton.IsEnabled = true;
-                thisCrossButton.Name = "crossCntrl";
-                thisCrossButton.Tag = Index.ToString();
-                thisCrossButton.Click += m_window.thisC_Click;
-                System.Windows.Controls.Panel.SetZIndex(thisCrossButton, 80);
-                MyGrid.Children.Add(thisCrossButton);
-                Grid.SetRow(thisCrossButton, 0);
-                Grid.SetColumn(thisCrossButton, 2);
-
-                Style StyleSaveButton = m_window.SaveTab["SaveButton"] as Style;
-                SaveButton thisSaveButton = new SaveButton();
-                thisSaveButton.Style = StyleSaveButton;
-                thisSaveButton.Width = 17;
-                thisSaveButton.Height = 17;
-                thisSaveButton.IsEnabled = true;
-                System.Windows.Controls.Panel.SetZIndex(thisSaveButton, 80);
-                thisSaveButton.Tag = Index.ToString();
-                thisSaveButton.Click += m_window.thisC2_Click;
-                MyGrid.Children.Add(thisSaveButton);
-                Grid.SetRow(thisSaveButton, 0);
-                Grid.SetColumn(thisSaveButton, 1);
-
-                Tab.Header = MyGrid;
-
-                Tab.IsSelected = true;
-            }
-        }
-
-        private void Updater_Completed(object sender, EventArgs eventArgs)
-        {
-            Activate_App();
-        }
-
-        public class ComboboxItem
-        {
-            public string Text { get; set; }
-            public object Value { get; set; }
-            public ComboboxItem(string text, string value)
-            {
-                Text = text;
-                Value = value;
-            }
-
-            public override string ToString()
-            {
-                return Text;
-            }
-        }
-
-        public class ColumnName
-        {
-            private string m_nameCol = "";
-            private int m_idxCol = 0;
-            public ColumnName(string name, int index)
-            {
-                this.NameCol = name;
-                this.IdxCol = index;
-            }
-            public string NameCol
-            {
-                get { return m_nameCol; }
-                set { m_nameCol = value; }
-            }
-            public int IdxCol
-            {
-                get { return m_idxCol; }
-                set { m_idxCol = value; }
-            }
-
-        }
-
-        public class TransferSession
-        {
-            public BackgroundWorker ConnectionTestWorker;
-            public BackgroundWorker ConnectionWorker;
-            public BackgroundWorker ConnectionFileTestWorker;
-            public BackgroundWorker ConnectionFileWorker;
-            public BackgroundWorker DataTransferDBWorker;
-            public BackgroundWorker DataTransferWorker;
-            public BackgroundWorker ProgressBarUpdaterWorker;
-
-            public DataTransfer.DbTools thisDBTools = null;
-
-
-            public Grid thisGrid3_0 = null;
-            public CheckMarkButton thisCMB0 = null;
-            public ErrorCrossButton thisCMB1 = null;
-            public CheckMarkButton thisCMB2 = null;
-            public ErrorCrossButton thisCMB3 = null;
-
-
-            public Label lblConnectionTestResult = null;
-            public Label lblConnectionStatusResult = null;
-
-            public CheckBox thisCheck = null;
-            public bool UseWindowsAuthentication = false;
-
-            public TextBox txtServerName = null;
-            public string strServerName = "";
-
-            public TextBox txtUsername = null;
-            public string strUsername = "";
-            public PasswordBox txtPassword = null;
-            public string strPassword = "";
-
-            public Label lblDataBaseCurrentAction = null;
-            public Image imgDataBaseCurrentAction = null;
-
-            public Grid thisGrid6_0 = null;
-
-
-            public Grid DragDropGrid = null;
-            public TextBox txtFilePath = null;
-
-            public Grid thisFileGrid = null;
-            public Grid thisFileDetailsGrid = null;
-            public Popup thisPopUp = null;
-
-            public bool IsFileOpen = false;
-
-            public Label lblFileCurrentAction = null;
-            public Image imgFileCurrentAction = null;
-
-            public string strFileName = "";
-
-
-            public ErrorCrossButton thisCMB06 = null;
-            public CheckMarkButton thisCMB07 = null;
-            public ErrorCrossButton thisCMB08 = null;
-            public CheckMarkButton thisCMB09 = null;
-
-
-
-            public Label lblFileConnectionTestResult = null;
-            public Label lblFileConnectionResult = null;
-
-            public TextBox txtFileNameValue = null;
-            public TextBlock thisTxtBlockFileName = null;
-
-            public Label lblFileTypeValue = null;
-
-            public TextBox txtTableColumnWidth = null;
-
-            public System.Windows.Controls.Grid thisGrid8_0 = null;
-
-
-            public enum FileConnectionType
-            {
-                Excel,
-                Text,
-                Csv
-            }
-
-            public System.Windows.Controls.ComboBox CmbDataBasesAvail = null;
-            public int DBCount = 0;
-
-            public System.Windows.Controls.CheckBox ChkUsePrefixAsColumnNames = null;
-            public System.Windows.Controls.CheckBox ChkUseFileHeaderAsColumnNames = null;
-
-            public ErrorCrossButton thisCMB10 = null;
-            public CheckMarkButton thisCMB11 = null;
-            public ErrorCrossButton thisCMB12 = null;
-            public CheckMarkButton thisCMB13 = null;
-
-            public Label lblDatabaseConnectionResult = null;
-            public Label lblDataTransferResult = null;
-            public Label lblDataTransferCheck = null;
-            public Image imgDataTransferAction = null;
-
-            public string DBName = null;
-            public string DBPrevName = null;
-            public System.Nullable<FileConnectionType> FileType = null;
-            public OleDbConnection FileConnectionExcel = null;
-            public TextFieldParser FileConnectionCsv = null;
-            public TextFieldParser FileConnectionTxt = null;
-
-            public CheckBox thisHasFieldsEnclosedInQuotes = null;
-            public TextBox txtDelimiter = null;
-            public TextBox txtColumnPrefix = null;
-            public TextBox txtSchemaTableName = null;
-
-
-            public Label lblDataTransferStatus = null;
-
-            public CheckBox RecreateTableIfExists = null;
-
-            public ManualResetEvent eventHandler = new ManualResetEvent(false);
-            public int m_NoOfThreadsNotYetCompleted = 0;
-            public int m_NoOfRecordsAdded = 0;
-            public int m_NoTotalRecordsToBeAdded = 0;
-
-
-
-
-            public ProgressBar thisProgBar = null;
-            public double Min_Max_Diff
-            {
-                get { return thisProgBar.Maximum - thisProgBar.Minimum; }
-            }
-
-            public Grid thisGrid7_2 = null;
-
-            public PlayButton thisPlayBtn = null;
-
-            public TextBox txtMaxSimConnections = null;
-
-            public StopButton thisStopBtn = null;
-            public Boolean m_abort = false;
-
-            public ErrorCrossButton thisCMB14 = null;
-            public CheckMarkButton thisCMB15 = null;
-
-            public TextBox txtQueryResult = null;
-            public TextBox txtQueryNotes = null;
-
-            public Grid thisGrid11_0 = null;
-
-            public Label lblQueryStatusResult = null;
-
-            public string SaveFilePath = "";
-
-            public TransferSession()
-            {
-
-            }
-        }
-
-        void handle_close_session_click(object sender, RoutedEventArgs e)
-        {
-            int ThisIndex = this.TabSession.SelectedIndex;
-
-            TabItemSession thisTab = this.theseTabs.Find(xl => xl.Index == this.TabSession.SelectedIndex);
-            if (thisTab != null)
-            {
-                this.CurrentSession = thisTab.TransferSession;
-
-            }
-            else
-            {
-                return;
-            }
-            String thisTag = this.TabSession.SelectedIndex.ToString();
-
-
-            for (int x = this.TabSession.Items.Count - 2; x > -1; x--)
-            {
-                this.TabSession.Items.RemoveAt(x);
-            }
-
-            TabItemSession ss = theseTabs.Find(t => t.Index == Convert.ToInt16(thisTag));
-
-            theseTabs.Remove(ss);
-
-            ThisIndex = 0;
-            foreach (TabItemSession t in this.theseTabs)
-            {
-                t.Index = ThisIndex;
-                t.ReconfigureButtons();
-                this.TabSession.Items.Insert(t.Index, t.Tab);
-                ThisIndex++;
-            }
-        }
-        void handle_save_session_click(object sender, RoutedEventArgs e)
-        {
-
-            int ThisIndex = this.TabSession.SelectedIndex;
-
-            TabItemSession thisTab = this.theseTabs.Find(xl => xl.Index == this.TabSession.SelectedIndex);
-            if (thisTab != null)
-            {
-                this.CurrentSession = thisTab.TransferSession;
-
-            }
-            else
-            {
-                return;
-            }
-
-
-            String[] DefaultNameRegEx = new String[] {"^Session \\d{1}$",
-            "^Session \\d{2}$",
-            "^Session \\d{3}$",
-            "^Session \\d{4}$"};
-
-            Boolean hasDefaultFormat = true;
-            foreach (String regex in DefaultNameRegEx)
-            {
-                if (Regex.IsMatch(thisTab.Previous_title, regex))
-                {
-                    hasDefaultFormat = false;
-                }
-            }
-
-            if (hasDefaultFormat == false)
-            {
-                executeSaveAs();
-            }
-            else
-            {
-                executeSave();
-            }
-
-
-        }
-        void handle_save_as_session_click(object sender, RoutedEventArgs e)
-        {
-            int ThisIndex = this.TabSession.SelectedIndex;
-
-            TabItemSession thisTab = this.theseTabs.Find(xl => xl.Index == this.TabSession.SelectedIndex);
-            if (thisTab != null)
-            {
-                this.CurrentSession = thisTab.TransferSession;
-
-            }
-            else
-            {
-                return;
-            }
-
-
-            executeSaveAs();
-
-        }
-        
-        void handle_close_event_click(object sender, RoutedEventArgs e)
-        {
-            Application.Current.Shutdown();
-        }
-
-        void handle_close_app_from_command(object sender, ExecutedRoutedEventArgs e)
-        {
-            Application.Current.Shutdown();
-        }
-
-        void handle_new_session_from_command(object sender, RoutedEventArgs e)
-        {
-
-
-            AddSession(null, null, null, null, null);
-
-
-        }
-        void handle_qsg1_option_click(object sender, RoutedEventArgs e)
-        {
-
-            QuickStartGuideFTS qsg1 = new QuickStartGuideFTS();
-            qsg1.Owner = this;
-            qsg1.Show();
-
-        }
-        void handle_about_option_click(object sender, RoutedEventArgs e)
-        {
-
-            AboutWindow about = new AboutWindow();
-            about.Owner = this;
-            about.Show();
-
-        }
-
-        private void TabItem_PreviewKeyDown(object sender, KeyEventArgs e)
-        {
-
-        }
-
-        private void TabItem_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
-            AddSession(null, null, null, null, null);
-        }
-
-        private void TabSession_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-
-            if (TabSession.SelectedIndex == TabSession.Items.Count - 1)
-            {
-                TabSession.SelectedIndex = TabSession.Items.Count - 2;
-            }
-            else
-            {
-                if (TabSession.SelectedIndex > -1)
-                {
-                    TransferSessionIdx = TabSession.SelectedIndex;
-                    System.Windows.Controls.TabItem trItem = (System.Windows.Controls.TabItem)TabSession.Items[TabSession.SelectedIndex];
-
-                    TabItemSession thisTab = this.theseTabs.Find(xl => xl.Index == this.TabSession.SelectedIndex);
-                    if (thisTab != null)
-                    {
-                        this.CurrentSession = thisTab.TransferSession;
-                    }
-                }
-            }
-        }
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+	public MainWindow()
+	{
+		InitializeComponent();
+
+		Command1.InputGestures.Add(new KeyGesture(Key.E, ModifierKeys.Control));
+		Command2.InputGestures.Add(new KeyGesture(Key.N, ModifierKeys.Control));
+		this.CommandBindings.Add(new CommandBinding(Command1, handle_close_app_from_command));
+		this.CommandBindings.Add(new CommandBinding(Command2, handle_new_session_from_command));
+
+
+
+		CloseTab.Source = new Uri("/Resources_D/CrossButton.xaml", UriKind.RelativeOrAbsolute);
+		CloseTabGrey.Source = new Uri("/Resources_D/CrossButtonGrey.xaml", UriKind.RelativeOrAbsolute);
+		SaveTab.Source = new Uri("/Resources_D/SaveButton.xaml", UriKind.RelativeOrAbsolute);
+		CheckMarkTab.Source = new Uri("/Resources_D/CheckMarkButton.xaml", UriKind.RelativeOrAbsolute);
+		ErrorCrossTab.Source = new Uri("/Resources_D/ErrorCrossButton.xaml", UriKind.RelativeOrAbsolute);
+		PlayTab.Source = new Uri("/Resources_D/PlayButton.xaml", UriKind.RelativeOrAbsolute);
+		StopTab.Source = new Uri("/Resources_D/StopButton.xaml", UriKind.RelativeOrAbsolute);
+
+		ContentRendered += (sender, eventArgs) => Activate_App();
+
+		TabItemSession.setMainWindow(this);
+
+		PropertiesManager myManager = new PropertiesManager();
+	}
+
+	public ResourceDictionary CloseTab = new ResourceDictionary();
+	public ResourceDictionary CloseTabGrey = new ResourceDictionary ();
+	public ResourceDictionary SaveTab = new ResourceDictionary ();
+	public ResourceDictionary CheckMarkTab = new ResourceDictionary ();
+	public ResourceDictionary ErrorCrossTab = new ResourceDictionary ();
+	public ResourceDictionary PlayTab = new ResourceDictionary ();
+	public ResourceDictionary StopTab = new ResourceDictionary ();
+
+	public List<TabItemSession> theseTabs = new List<TabItemSession>();
+
+	public int SessionCount = 1;
+
+	public TextBox txtUsername5 = null;
+	public TextBox txtPassword5 = null;
+	public TextBox txtUsername7 = null;
+	public TextBox txtPassword7 = null;
+	public TextBox txtUsername11 = null;
+	public TextBox txtPassword11 = null;
+
+	public TransferSession CurrentSession = null;
+	public TransferSession ExecutingSession = null;
+
+	public int TransferSessionIdx = 0;
+
+	public bool IsExecuting = false;
+
+	private void Activate_App()
+	{
+		AddSession(null,null,null,null,null);
+	}
+
+	public bool GetOptionForHasFieldsEnclosedInQuotes
+	{
+		get {
+		bool returnValue = false;
+		CurrentSession.thisHasFieldsEnclosedInQuotes.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.thisHasFieldsEnclosedInQuotes.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForDelimiter
+	{
+		get {
+		string returnValue = "";
+		CurrentSession.txtDelimiter.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.txtDelimiter.Text;
+			}));
+		return returnValue;
+		}
+	}
+
+	public bool GetOptionForUseFileHeaderAsColumnNames
+	{
+		get {
+		bool returnValue = false;
+		CurrentSession.ChkUseFileHeaderAsColumnNames.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.ChkUseFileHeaderAsColumnNames.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForSchemaTableName
+	{
+		get {
+		string returnValue = "";
+		CurrentSession.txtSchemaTableName.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.txtSchemaTableName.Text;
+			}));
+		return returnValue;
+		}
+	}
+
+	public bool GetOptionForUsePrefixAsColumnNames
+	{
+		get {
+		bool returnValue = false;
+		CurrentSession.ChkUsePrefixAsColumnNames.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.ChkUsePrefixAsColumnNames.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForColumnPrefix
+	{
+		get {
+		string returnValue = "";
+		CurrentSession.txtColumnPrefix.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.txtColumnPrefix.Text;
+			}));
+		return returnValue;
+		}
+	}
+
+	public bool GetOptionForRecreateTableIfExists
+	{
+		get {
+		bool returnValue = false;
+		CurrentSession.RecreateTableIfExists.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.RecreateTableIfExists.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForTableColumnWidth
+	{
+		get {
+		string returnValue = "";
+		CurrentSession.txtTableColumnWidth.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = CurrentSession.txtTableColumnWidth.Text;
+			}));
+		return returnValue;
+		}
+	}
+	public int GetOptionForMaxSimultaneousConnections
+	{
+		get {
+		int returnValue = 0;
+		CurrentSession.txtMaxSimConnections.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = Convert.ToInt16(CurrentSession.txtMaxSimConnections.Text);
+			}));
+		return returnValue;
+		}
+	}
+
+	public bool GetOptionForHasFieldsEnclosedInQuotesFromExecutingSession
+	{
+		get {
+		bool returnValue = false;
+		ExecutingSession.thisHasFieldsEnclosedInQuotes.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.thisHasFieldsEnclosedInQuotes.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForDelimiterFromExecutingSession
+	{
+		get {
+		string returnValue = "";
+		ExecutingSession.txtDelimiter.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.txtDelimiter.Text;
+			}));
+		return returnValue;
+		}
+	}
+
+	public bool GetOptionForUseFileHeaderAsColumnNamesFromExecutingSession
+	{
+		get {
+		bool returnValue = false;
+		ExecutingSession.ChkUseFileHeaderAsColumnNames.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.ChkUseFileHeaderAsColumnNames.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForSchemaTableNameFromExecutingSession
+	{
+		get {
+		string returnValue = "";
+		ExecutingSession.txtSchemaTableName.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.txtSchemaTableName.Text;
+			}));
+		return returnValue;
+		}
+	}
+
+	public bool GetOptionForUsePrefixAsColumnNamesFromExecutingSession
+	{
+		get {
+		bool returnValue = false;
+		ExecutingSession.ChkUsePrefixAsColumnNames.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.ChkUsePrefixAsColumnNames.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForColumnPrefixFromExecutingSession
+	{
+		get {
+		string returnValue = "";
+		ExecutingSession.txtColumnPrefix.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.txtColumnPrefix.Text;
+			}));
+		return returnValue;
+		}
+	}
+
+	public bool GetOptionForRecreateTableIfExistsFromExecutingSession
+	{
+		get {
+		bool returnValue = false;
+		ExecutingSession.RecreateTableIfExists.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.RecreateTableIfExists.IsChecked.Value;
+			}));
+		return returnValue;
+		}
+	}
+
+	public string GetOptionForTableColumnWidthFromExecutingSession
+	{
+		get {
+		string returnValue = "";
+		ExecutingSession.txtTableColumnWidth.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = ExecutingSession.txtTableColumnWidth.Text;
+			}));
+		return returnValue;
+		}
+	}
+	public int GetOptionForMaxSimultaneousConnectionsFromExecutingSession
+	{
+		get {
+		int returnValue = 0;
+		ExecutingSession.txtMaxSimConnections.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+			delegate()
+			{
+			returnValue = Convert.ToInt16(ExecutingSession.txtMaxSimConnections.Text);
+			}));
+		return returnValue;
+		}
+	}
     }
 }
