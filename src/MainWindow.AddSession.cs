@@ -287,9 +287,9 @@ namespace FileToOracle
             Grid.SetColumn(tempGridRowCol, 0);
 
 
-            thisSession.thisGrid3_0 = new Grid();
-            thisSession.thisGrid3_0.HorizontalAlignment = HorizontalAlignment.Stretch;
-            thisSession.thisGrid3_0.VerticalAlignment = VerticalAlignment.Top;
+            thisSession.ConnectionStatusGrid = new Grid();
+            thisSession.ConnectionStatusGrid.HorizontalAlignment = HorizontalAlignment.Stretch;
+            thisSession.ConnectionStatusGrid.VerticalAlignment = VerticalAlignment.Top;
 
             ColumnDefinition testCol1 = new ColumnDefinition();
             ColumnDefinition testCol2 = new ColumnDefinition();
@@ -300,9 +300,9 @@ namespace FileToOracle
             testCol2.Width = new GridLength(110, GridUnitType.Pixel);
             testCol3.Width = new GridLength(.5,GridUnitType.Star);
 
-            thisSession.thisGrid3_0.ColumnDefinitions.Add(testCol1);
-            thisSession.thisGrid3_0.ColumnDefinitions.Add(testCol2);
-            thisSession.thisGrid3_0.ColumnDefinitions.Add(testCol3);
+            thisSession.ConnectionStatusGrid.ColumnDefinitions.Add(testCol1);
+            thisSession.ConnectionStatusGrid.ColumnDefinitions.Add(testCol2);
+            thisSession.ConnectionStatusGrid.ColumnDefinitions.Add(testCol3);
 
             RowDefinition myRow1 = new RowDefinition();
             RowDefinition myRow2 = new RowDefinition();
@@ -314,12 +314,12 @@ namespace FileToOracle
             myRow3.Height = new GridLength(33, GridUnitType.Pixel);
             myRow4.Height = new GridLength(50, GridUnitType.Pixel);
 
-            thisSession.thisGrid3_0.RowDefinitions.Add(myRow1);
-            thisSession.thisGrid3_0.RowDefinitions.Add(myRow2);
-            thisSession.thisGrid3_0.RowDefinitions.Add(myRow3);
-            thisSession.thisGrid3_0.RowDefinitions.Add(myRow4);
+            thisSession.ConnectionStatusGrid.RowDefinitions.Add(myRow1);
+            thisSession.ConnectionStatusGrid.RowDefinitions.Add(myRow2);
+            thisSession.ConnectionStatusGrid.RowDefinitions.Add(myRow3);
+            thisSession.ConnectionStatusGrid.RowDefinitions.Add(myRow4);
 
-            thisSession.thisGrid3_0.ShowGridLines = false;
+            thisSession.ConnectionStatusGrid.ShowGridLines = false;
 
 
             Label thisLA3 = new Label();
@@ -327,7 +327,7 @@ namespace FileToOracle
             thisLA3.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisLA3, 0);
             Grid.SetColumn(thisLA3, 0);
-            thisSession.thisGrid3_0.Children.Add(thisLA3);
+            thisSession.ConnectionStatusGrid.Children.Add(thisLA3);
 
          
             thisSession.lblConnectionStatusResult = new Label();
@@ -335,29 +335,29 @@ namespace FileToOracle
             thisSession.lblConnectionStatusResult.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisSession.lblConnectionStatusResult, 0);
             Grid.SetColumn(thisSession.lblConnectionStatusResult, 1);
-            thisSession.thisGrid3_0.Children.Add(thisSession.lblConnectionStatusResult);
+            thisSession.ConnectionStatusGrid.Children.Add(thisSession.lblConnectionStatusResult);
 
 
 
             Style style15 = this.ErrorCrossTab["ErrorCrossButton"] as Style;
-            thisSession.thisCMB1 = new ErrorCrossButton();
-            thisSession.thisCMB1.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisCMB1.VerticalAlignment = VerticalAlignment.Center;
-            thisSession.thisCMB1.Style = style15;
-            thisSession.thisCMB1.Width = 15;
-            thisSession.thisCMB1.Height = 15;
-            thisSession.thisCMB1.IsEnabled = true;
-            thisSession.thisCMB1.Name = "checkMbCon";
-            Grid.SetRow(thisSession.thisCMB1, 0);
-            Grid.SetColumn(thisSession.thisCMB1, 2);
-            thisSession.thisGrid3_0.Children.Add(thisSession.thisCMB1);
+            thisSession.ConnectionStatusErrorCross = new ErrorCrossButton();
+            thisSession.ConnectionStatusErrorCross.HorizontalAlignment = HorizontalAlignment.Left;
+            thisSession.ConnectionStatusErrorCross.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.ConnectionStatusErrorCross.Style = style15;
+            thisSession.ConnectionStatusErrorCross.Width = 15;
+            thisSession.ConnectionStatusErrorCross.Height = 15;
+            thisSession.ConnectionStatusErrorCross.IsEnabled = true;
+            thisSession.ConnectionStatusErrorCross.Name = "checkMbCon";
+            Grid.SetRow(thisSession.ConnectionStatusErrorCross, 0);
+            Grid.SetColumn(thisSession.ConnectionStatusErrorCross, 2);
+            thisSession.ConnectionStatusGrid.Children.Add(thisSession.ConnectionStatusErrorCross);
 
             Label thisLA4 = new Label();
             thisLA4.Content = "Conection Test:";
             thisLA4.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisLA4, 1);
             Grid.SetColumn(thisLA4, 0);
-            thisSession.thisGrid3_0.Children.Add(thisLA4);
+            thisSession.ConnectionStatusGrid.Children.Add(thisLA4);
 
             thisSession.lblConnectionTestResult = new Label();
             thisSession.lblConnectionTestResult.Content = "Not Performed";
@@ -366,26 +366,26 @@ namespace FileToOracle
             Grid.SetColumn(thisSession.lblConnectionTestResult, 1);
 
             Style style16 = this.ErrorCrossTab["ErrorCrossButton"] as Style;
-            thisSession.thisCMB3 = new ErrorCrossButton();
-            thisSession.thisCMB3.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisCMB3.VerticalAlignment = VerticalAlignment.Center;
-            thisSession.thisCMB3.Style = style16;
-            thisSession.thisCMB3.Width = 15;
-            thisSession.thisCMB3.Height = 15;
-            thisSession.thisCMB3.IsEnabled = true;
-            thisSession.thisCMB3.Name = "checkMbRes";
-            Grid.SetRow(thisSession.thisCMB3, 1);
-            Grid.SetColumn(thisSession.thisCMB3, 2);
-            thisSession.thisGrid3_0.Children.Add(thisSession.thisCMB3);
+            thisSession.ConnectionTestErrorCross = new ErrorCrossButton();
+            thisSession.ConnectionTestErrorCross.HorizontalAlignment = HorizontalAlignment.Left;
+            thisSession.ConnectionTestErrorCross.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.ConnectionTestErrorCross.Style = style16;
+            thisSession.ConnectionTestErrorCross.Width = 15;
+            thisSession.ConnectionTestErrorCross.Height = 15;
+            thisSession.ConnectionTestErrorCross.IsEnabled = true;
+            thisSession.ConnectionTestErrorCross.Name = "checkMbRes";
+            Grid.SetRow(thisSession.ConnectionTestErrorCross, 1);
+            Grid.SetColumn(thisSession.ConnectionTestErrorCross, 2);
+            thisSession.ConnectionStatusGrid.Children.Add(thisSession.ConnectionTestErrorCross);
 
-            thisSession.thisGrid3_0.Children.Add(thisSession.lblConnectionTestResult);
+            thisSession.ConnectionStatusGrid.Children.Add(thisSession.lblConnectionTestResult);
 
             thisSession.lblDataBaseCurrentAction = new Label();
             thisSession.lblDataBaseCurrentAction.Content = "";
             thisSession.lblDataBaseCurrentAction.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisSession.lblDataBaseCurrentAction, 2);
             Grid.SetColumn(thisSession.lblDataBaseCurrentAction, 0);
-            thisSession.thisGrid3_0.Children.Add(thisSession.lblDataBaseCurrentAction);
+            thisSession.ConnectionStatusGrid.Children.Add(thisSession.lblDataBaseCurrentAction);
 
 
 
@@ -393,15 +393,15 @@ namespace FileToOracle
             thisSession.imgDataBaseCurrentAction.Width = 23;
             thisSession.imgDataBaseCurrentAction.Height = 23;
             thisSession.imgDataBaseCurrentAction.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisGrid3_0.Children.Add(thisSession.imgDataBaseCurrentAction);
+            thisSession.ConnectionStatusGrid.Children.Add(thisSession.imgDataBaseCurrentAction);
             Grid.SetRow(thisSession.imgDataBaseCurrentAction, 2);
             Grid.SetColumn(thisSession.imgDataBaseCurrentAction, 1);
             
 
 
-            thisGrpBoxGrid.Children.Add(thisSession.thisGrid3_0);
-            Grid.SetRow(thisSession.thisGrid3_0, 0);
-            Grid.SetColumn(thisSession.thisGrid3_0, 1);
+            thisGrpBoxGrid.Children.Add(thisSession.ConnectionStatusGrid);
+            Grid.SetRow(thisSession.ConnectionStatusGrid, 0);
+            Grid.SetColumn(thisSession.ConnectionStatusGrid, 1);
 
             thisGrpBox.Content = thisGrpBoxGrid;
             Grid.SetRow(thisGrpBox, 0);
@@ -570,9 +570,9 @@ namespace FileToOracle
             }
 
 
-            thisSession.thisGrid6_0 = new Grid();
-            thisSession.thisGrid6_0.HorizontalAlignment = HorizontalAlignment.Stretch;
-            thisSession.thisGrid6_0.VerticalAlignment = VerticalAlignment.Top;
+            thisSession.FileConnectionStatusGrid = new Grid();
+            thisSession.FileConnectionStatusGrid.HorizontalAlignment = HorizontalAlignment.Stretch;
+            thisSession.FileConnectionStatusGrid.VerticalAlignment = VerticalAlignment.Top;
 
             ColumnDefinition test6Col1 = new ColumnDefinition();
             ColumnDefinition test6Col2 = new ColumnDefinition();
@@ -582,9 +582,9 @@ namespace FileToOracle
             test6Col2.Width = new GridLength(110, GridUnitType.Pixel);
             test6Col3.Width = new GridLength(.5, GridUnitType.Star);
 
-            thisSession.thisGrid6_0.ColumnDefinitions.Add(test6Col1);
-            thisSession.thisGrid6_0.ColumnDefinitions.Add(test6Col2);
-            thisSession.thisGrid6_0.ColumnDefinitions.Add(test6Col3);
+            thisSession.FileConnectionStatusGrid.ColumnDefinitions.Add(test6Col1);
+            thisSession.FileConnectionStatusGrid.ColumnDefinitions.Add(test6Col2);
+            thisSession.FileConnectionStatusGrid.ColumnDefinitions.Add(test6Col3);
 
             RowDefinition myRow6_0 = new RowDefinition();
             RowDefinition myRow6_1 = new RowDefinition();
@@ -597,12 +597,12 @@ namespace FileToOracle
             myRow6_3.Height = new GridLength(43, GridUnitType.Pixel);
 
 
-            thisSession.thisGrid6_0.RowDefinitions.Add(myRow6_0);
-            thisSession.thisGrid6_0.RowDefinitions.Add(myRow6_1);
-            thisSession.thisGrid6_0.RowDefinitions.Add(myRow6_2);
-            thisSession.thisGrid6_0.RowDefinitions.Add(myRow6_3);
+            thisSession.FileConnectionStatusGrid.RowDefinitions.Add(myRow6_0);
+            thisSession.FileConnectionStatusGrid.RowDefinitions.Add(myRow6_1);
+            thisSession.FileConnectionStatusGrid.RowDefinitions.Add(myRow6_2);
+            thisSession.FileConnectionStatusGrid.RowDefinitions.Add(myRow6_3);
 
-            thisSession.thisGrid6_0.ShowGridLines = false;
+            thisSession.FileConnectionStatusGrid.ShowGridLines = false;
 
 
             Label thisLA6_0 = new Label();
@@ -610,7 +610,7 @@ namespace FileToOracle
             thisLA6_0.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisLA6_0, 0);
             Grid.SetColumn(thisLA6_0, 0);
-            thisSession.thisGrid6_0.Children.Add(thisLA6_0);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisLA6_0);
 
 
             thisSession.lblFileConnectionResult = new Label();
@@ -618,29 +618,29 @@ namespace FileToOracle
             thisSession.lblFileConnectionResult.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisSession.lblFileConnectionResult, 0);
             Grid.SetColumn(thisSession.lblFileConnectionResult, 1);
-            thisSession.thisGrid6_0.Children.Add(thisSession.lblFileConnectionResult);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisSession.lblFileConnectionResult);
 
            
 
             Style style6_0 = this.ErrorCrossTab["ErrorCrossButton"] as Style;
-            thisSession.thisCMB06 = new ErrorCrossButton();
-            thisSession.thisCMB06.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisCMB06.VerticalAlignment = VerticalAlignment.Center;
-            thisSession.thisCMB06.Style = style6_0;
-            thisSession.thisCMB06.Width = 15;
-            thisSession.thisCMB06.Height = 15;
-            thisSession.thisCMB06.IsEnabled = true;
-            thisSession.thisCMB06.Name = "checkMbCon";
-            Grid.SetRow(thisSession.thisCMB06, 0);
-            Grid.SetColumn(thisSession.thisCMB06, 2);
-            thisSession.thisGrid6_0.Children.Add(thisSession.thisCMB06);
+            thisSession.FileConnectionStatusErrorCross = new ErrorCrossButton();
+            thisSession.FileConnectionStatusErrorCross.HorizontalAlignment = HorizontalAlignment.Left;
+            thisSession.FileConnectionStatusErrorCross.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.FileConnectionStatusErrorCross.Style = style6_0;
+            thisSession.FileConnectionStatusErrorCross.Width = 15;
+            thisSession.FileConnectionStatusErrorCross.Height = 15;
+            thisSession.FileConnectionStatusErrorCross.IsEnabled = true;
+            thisSession.FileConnectionStatusErrorCross.Name = "checkMbCon";
+            Grid.SetRow(thisSession.FileConnectionStatusErrorCross, 0);
+            Grid.SetColumn(thisSession.FileConnectionStatusErrorCross, 2);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisSession.FileConnectionStatusErrorCross);
 
             Label thisLA6_1 = new Label();
             thisLA6_1.Content = "Conection Test:";
             thisLA6_1.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisLA6_1, 1);
             Grid.SetColumn(thisLA6_1, 0);
-            thisSession.thisGrid6_0.Children.Add(thisLA6_1);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisLA6_1);
 
             thisSession.lblFileConnectionTestResult = new Label();
             thisSession.lblFileConnectionTestResult.Content = "Not Performed";
@@ -649,26 +649,26 @@ namespace FileToOracle
             Grid.SetColumn(thisSession.lblFileConnectionTestResult, 1);
 
             Style style6_1 = this.ErrorCrossTab["ErrorCrossButton"] as Style;
-            thisSession.thisCMB08 = new ErrorCrossButton();
-            thisSession.thisCMB08.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisCMB08.VerticalAlignment = VerticalAlignment.Center;
-            thisSession.thisCMB08.Style = style16;
-            thisSession.thisCMB08.Width = 15;
-            thisSession.thisCMB08.Height = 15;
-            thisSession.thisCMB08.IsEnabled = true;
-            thisSession.thisCMB08.Name = "checkMbRes";
-            Grid.SetRow(thisSession.thisCMB08, 1);
-            Grid.SetColumn(thisSession.thisCMB08, 2);
-            thisSession.thisGrid6_0.Children.Add(thisSession.thisCMB08);
+            thisSession.FileConnectionTestErrorCross = new ErrorCrossButton();
+            thisSession.FileConnectionTestErrorCross.HorizontalAlignment = HorizontalAlignment.Left;
+            thisSession.FileConnectionTestErrorCross.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.FileConnectionTestErrorCross.Style = style16;
+            thisSession.FileConnectionTestErrorCross.Width = 15;
+            thisSession.FileConnectionTestErrorCross.Height = 15;
+            thisSession.FileConnectionTestErrorCross.IsEnabled = true;
+            thisSession.FileConnectionTestErrorCross.Name = "checkMbRes";
+            Grid.SetRow(thisSession.FileConnectionTestErrorCross, 1);
+            Grid.SetColumn(thisSession.FileConnectionTestErrorCross, 2);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisSession.FileConnectionTestErrorCross);
 
-            thisSession.thisGrid6_0.Children.Add(thisSession.lblFileConnectionTestResult);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisSession.lblFileConnectionTestResult);
 
             thisSession.lblFileCurrentAction = new Label();
             thisSession.lblFileCurrentAction.Content = "";
             thisSession.lblFileCurrentAction.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisSession.lblFileCurrentAction, 2);
             Grid.SetColumn(thisSession.lblFileCurrentAction, 0);
-            thisSession.thisGrid6_0.Children.Add(thisSession.lblFileCurrentAction);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisSession.lblFileCurrentAction);
 
 
 
@@ -676,15 +676,15 @@ namespace FileToOracle
             thisSession.imgFileCurrentAction.Width = 23;
             thisSession.imgFileCurrentAction.Height = 23;
             thisSession.imgFileCurrentAction.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisGrid6_0.Children.Add(thisSession.imgFileCurrentAction);
+            thisSession.FileConnectionStatusGrid.Children.Add(thisSession.imgFileCurrentAction);
             Grid.SetRow(thisSession.imgFileCurrentAction, 2);
             Grid.SetColumn(thisSession.imgFileCurrentAction, 1);
 
 
 
-            thisGrpBoxGridCon.Children.Add(thisSession.thisGrid6_0);
-            Grid.SetRow(thisSession.thisGrid6_0, 0);
-            Grid.SetColumn(thisSession.thisGrid6_0, 1);
+            thisGrpBoxGridCon.Children.Add(thisSession.FileConnectionStatusGrid);
+            Grid.SetRow(thisSession.FileConnectionStatusGrid, 0);
+            Grid.SetColumn(thisSession.FileConnectionStatusGrid, 1);
 
 
             thisGrpBoxCon.Content = thisGrpBoxGridCon;
@@ -1048,9 +1048,9 @@ namespace FileToOracle
                 thisSession.txtMaxSimConnections.Text = thisND4.Attributes.GetNamedItem("MaxSessions", thisND4.OwnerDocument.BaseURI).Value;
             }
 
-            thisSession.thisGrid7_2 = new Grid();
-            thisSession.thisGrid7_2.HorizontalAlignment = HorizontalAlignment.Stretch;
-            thisSession.thisGrid7_2.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.TransferButtonsGrid = new Grid();
+            thisSession.TransferButtonsGrid.HorizontalAlignment = HorizontalAlignment.Stretch;
+            thisSession.TransferButtonsGrid.VerticalAlignment = VerticalAlignment.Center;
 
             ColumnDefinition saveXf1 = new ColumnDefinition();
             ColumnDefinition saveXf2 = new ColumnDefinition();
@@ -1058,11 +1058,11 @@ namespace FileToOracle
             saveXf1.Width = new GridLength(.6, GridUnitType.Star);
             saveXf2.Width = new GridLength(.4, GridUnitType.Star);
 
-            thisSession.thisGrid7_2.ColumnDefinitions.Add(saveXf1);
-            thisSession.thisGrid7_2.ColumnDefinitions.Add(saveXf2);
+            thisSession.TransferButtonsGrid.ColumnDefinitions.Add(saveXf1);
+            thisSession.TransferButtonsGrid.ColumnDefinitions.Add(saveXf2);
 
-            Grid.SetRow(thisSession.thisGrid7_2, 6);
-            Grid.SetColumn(thisSession.thisGrid7_2, 1);
+            Grid.SetRow(thisSession.TransferButtonsGrid, 6);
+            Grid.SetColumn(thisSession.TransferButtonsGrid, 1);
 
             Button thisPreColumnsBtn = new Button();
             thisPreColumnsBtn.HorizontalAlignment = HorizontalAlignment.Stretch;
@@ -1074,7 +1074,7 @@ namespace FileToOracle
 
             Grid.SetRow(thisPreColumnsBtn, 0);
             Grid.SetColumn(thisPreColumnsBtn, 0);
-            thisSession.thisGrid7_2.Children.Add(thisPreColumnsBtn);
+            thisSession.TransferButtonsGrid.Children.Add(thisPreColumnsBtn);
 
             Style style7_0 = this.PlayTab["PlayButton"] as Style;
             thisSession.thisPlayBtn = new PlayButton();
@@ -1090,19 +1090,19 @@ namespace FileToOracle
 
             Grid.SetRow(thisSession.thisPlayBtn, 0);
             Grid.SetColumn(thisSession.thisPlayBtn, 1);
-            thisSession.thisGrid7_2.Children.Add(thisSession.thisPlayBtn);
+            thisSession.TransferButtonsGrid.Children.Add(thisSession.thisPlayBtn);
 
-            tempGridRowCol0_0.Children.Add(thisSession.thisGrid7_2);
+            tempGridRowCol0_0.Children.Add(thisSession.TransferButtonsGrid);
 
             thisGrpBoxGrid0_0.Children.Add(tempGridRowCol0_0);
             Grid.SetRow(tempGridRowCol0_0, 0);
             Grid.SetColumn(tempGridRowCol0_0, 0);
 
-            #region thisGrid8_0
+            #region DataTransferStatusGrid
             
-            thisSession.thisGrid8_0 = new Grid();
-            thisSession.thisGrid8_0.HorizontalAlignment = HorizontalAlignment.Stretch;
-            thisSession.thisGrid8_0.VerticalAlignment = VerticalAlignment.Top;
+            thisSession.DataTransferStatusGrid = new Grid();
+            thisSession.DataTransferStatusGrid.HorizontalAlignment = HorizontalAlignment.Stretch;
+            thisSession.DataTransferStatusGrid.VerticalAlignment = VerticalAlignment.Top;
 
             ColumnDefinition test8Col1 = new ColumnDefinition();
             ColumnDefinition test8Col2 = new ColumnDefinition();
@@ -1113,9 +1113,9 @@ namespace FileToOracle
             test8Col2.Width = new GridLength(110, GridUnitType.Pixel);
             test8Col3.Width = new GridLength(.5, GridUnitType.Star);
 
-            thisSession.thisGrid8_0.ColumnDefinitions.Add(test8Col1);
-            thisSession.thisGrid8_0.ColumnDefinitions.Add(test8Col2);
-            thisSession.thisGrid8_0.ColumnDefinitions.Add(test8Col3);
+            thisSession.DataTransferStatusGrid.ColumnDefinitions.Add(test8Col1);
+            thisSession.DataTransferStatusGrid.ColumnDefinitions.Add(test8Col2);
+            thisSession.DataTransferStatusGrid.ColumnDefinitions.Add(test8Col3);
 
             RowDefinition myRow8_0 = new RowDefinition();
             RowDefinition myRow8_1 = new RowDefinition();
@@ -1134,15 +1134,15 @@ namespace FileToOracle
             myRow8_5.Height = new GridLength(33, GridUnitType.Pixel);
             myRow8_6.Height = new GridLength(13, GridUnitType.Pixel);
 
-            thisSession.thisGrid8_0.RowDefinitions.Add(myRow8_0);
-            thisSession.thisGrid8_0.RowDefinitions.Add(myRow8_1);
-            thisSession.thisGrid8_0.RowDefinitions.Add(myRow8_2);
-            thisSession.thisGrid8_0.RowDefinitions.Add(myRow8_3);
-            thisSession.thisGrid8_0.RowDefinitions.Add(myRow8_4);
-            thisSession.thisGrid8_0.RowDefinitions.Add(myRow8_5);
-            thisSession.thisGrid8_0.RowDefinitions.Add(myRow8_6);
+            thisSession.DataTransferStatusGrid.RowDefinitions.Add(myRow8_0);
+            thisSession.DataTransferStatusGrid.RowDefinitions.Add(myRow8_1);
+            thisSession.DataTransferStatusGrid.RowDefinitions.Add(myRow8_2);
+            thisSession.DataTransferStatusGrid.RowDefinitions.Add(myRow8_3);
+            thisSession.DataTransferStatusGrid.RowDefinitions.Add(myRow8_4);
+            thisSession.DataTransferStatusGrid.RowDefinitions.Add(myRow8_5);
+            thisSession.DataTransferStatusGrid.RowDefinitions.Add(myRow8_6);
 
-            thisSession.thisGrid8_0.ShowGridLines = false;
+            thisSession.DataTransferStatusGrid.ShowGridLines = false;
 
 
             Label thisLA8_0 = new Label();
@@ -1150,7 +1150,7 @@ namespace FileToOracle
             thisLA8_0.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisLA8_0, 0);
             Grid.SetColumn(thisLA8_0, 0);
-            thisSession.thisGrid8_0.Children.Add(thisLA8_0);
+            thisSession.DataTransferStatusGrid.Children.Add(thisLA8_0);
 
 
             thisSession.lblDatabaseConnectionResult = new Label();
@@ -1158,29 +1158,29 @@ namespace FileToOracle
             thisSession.lblDatabaseConnectionResult.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisSession.lblDatabaseConnectionResult, 0);
             Grid.SetColumn(thisSession.lblDatabaseConnectionResult, 1);
-            thisSession.thisGrid8_0.Children.Add(thisSession.lblDatabaseConnectionResult);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.lblDatabaseConnectionResult);
 
 
 
             Style style8_0 = this.ErrorCrossTab["ErrorCrossButton"] as Style;
-            thisSession.thisCMB10 = new ErrorCrossButton();
-            thisSession.thisCMB10.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisCMB10.VerticalAlignment = VerticalAlignment.Center;
-            thisSession.thisCMB10.Style = style8_0;
-            thisSession.thisCMB10.Width = 15;
-            thisSession.thisCMB10.Height = 15;
-            thisSession.thisCMB10.IsEnabled = true;
-            thisSession.thisCMB10.Name = "checkMbCon";
-            Grid.SetRow(thisSession.thisCMB10, 0);
-            Grid.SetColumn(thisSession.thisCMB10, 2);
-            thisSession.thisGrid8_0.Children.Add(thisSession.thisCMB10);
+            thisSession.DatabaseStatusErrorCross = new ErrorCrossButton();
+            thisSession.DatabaseStatusErrorCross.HorizontalAlignment = HorizontalAlignment.Left;
+            thisSession.DatabaseStatusErrorCross.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.DatabaseStatusErrorCross.Style = style8_0;
+            thisSession.DatabaseStatusErrorCross.Width = 15;
+            thisSession.DatabaseStatusErrorCross.Height = 15;
+            thisSession.DatabaseStatusErrorCross.IsEnabled = true;
+            thisSession.DatabaseStatusErrorCross.Name = "checkMbCon";
+            Grid.SetRow(thisSession.DatabaseStatusErrorCross, 0);
+            Grid.SetColumn(thisSession.DatabaseStatusErrorCross, 2);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.DatabaseStatusErrorCross);
 
             Label thisLA8_1 = new Label();
             thisLA8_1.Content = "File Data:";
             thisLA8_1.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisLA8_1, 1);
             Grid.SetColumn(thisLA8_1, 0);
-            thisSession.thisGrid8_0.Children.Add(thisLA8_1);
+            thisSession.DataTransferStatusGrid.Children.Add(thisLA8_1);
 
             thisSession.lblDataTransferResult = new Label();
             thisSession.lblDataTransferResult.Content = "Not Transferred";
@@ -1189,26 +1189,26 @@ namespace FileToOracle
             Grid.SetColumn(thisSession.lblDataTransferResult, 1);
 
             Style style8_1 = this.ErrorCrossTab["ErrorCrossButton"] as Style;
-            thisSession.thisCMB12 = new ErrorCrossButton();
-            thisSession.thisCMB12.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisCMB12.VerticalAlignment = VerticalAlignment.Center;
-            thisSession.thisCMB12.Style = style16;
-            thisSession.thisCMB12.Width = 15;
-            thisSession.thisCMB12.Height = 15;
-            thisSession.thisCMB12.IsEnabled = true;
-            thisSession.thisCMB12.Name = "checkMbRes";
-            Grid.SetRow(thisSession.thisCMB12, 1);
-            Grid.SetColumn(thisSession.thisCMB12, 2);
-            thisSession.thisGrid8_0.Children.Add(thisSession.thisCMB12);
+            thisSession.DataTransferErrorCross = new ErrorCrossButton();
+            thisSession.DataTransferErrorCross.HorizontalAlignment = HorizontalAlignment.Left;
+            thisSession.DataTransferErrorCross.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.DataTransferErrorCross.Style = style16;
+            thisSession.DataTransferErrorCross.Width = 15;
+            thisSession.DataTransferErrorCross.Height = 15;
+            thisSession.DataTransferErrorCross.IsEnabled = true;
+            thisSession.DataTransferErrorCross.Name = "checkMbRes";
+            Grid.SetRow(thisSession.DataTransferErrorCross, 1);
+            Grid.SetColumn(thisSession.DataTransferErrorCross, 2);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.DataTransferErrorCross);
 
-            thisSession.thisGrid8_0.Children.Add(thisSession.lblDataTransferResult);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.lblDataTransferResult);
 
             thisSession.lblDataTransferCheck = new Label();
             thisSession.lblDataTransferCheck.Content = "";
             thisSession.lblDataTransferCheck.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisSession.lblDataTransferCheck, 2);
             Grid.SetColumn(thisSession.lblDataTransferCheck, 0);
-            thisSession.thisGrid8_0.Children.Add(thisSession.lblDataTransferCheck);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.lblDataTransferCheck);
 
 
 
@@ -1216,7 +1216,7 @@ namespace FileToOracle
             thisSession.imgDataTransferAction.Width = 23;
             thisSession.imgDataTransferAction.Height = 23;
             thisSession.imgDataTransferAction.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisGrid8_0.Children.Add(thisSession.imgDataTransferAction);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.imgDataTransferAction);
             Grid.SetRow(thisSession.imgDataTransferAction, 2);
             Grid.SetColumn(thisSession.imgDataTransferAction, 1);
 
@@ -1227,7 +1227,7 @@ namespace FileToOracle
             Grid.SetRow(thisSession.thisProgBar, 5);
             Grid.SetColumn(thisSession.thisProgBar, 0);
             Grid.SetColumnSpan(thisSession.thisProgBar, 2);
-            thisSession.thisGrid8_0.Children.Add(thisSession.thisProgBar);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.thisProgBar);
             thisSession.thisProgBar.Visibility = Visibility.Hidden;
 
             thisSession.lblDataTransferStatus = new Label();
@@ -1240,12 +1240,12 @@ namespace FileToOracle
             Grid.SetRow(thisSession.lblDataTransferStatus, 6);
             Grid.SetColumn(thisSession.lblDataTransferStatus, 0);
             Grid.SetColumnSpan(thisSession.lblDataTransferStatus, 2);
-            thisSession.thisGrid8_0.Children.Add(thisSession.lblDataTransferStatus);
+            thisSession.DataTransferStatusGrid.Children.Add(thisSession.lblDataTransferStatus);
             #endregion
 
-            thisGrpBoxGrid0_0.Children.Add(thisSession.thisGrid8_0);
-            Grid.SetRow(thisSession.thisGrid8_0, 0);
-            Grid.SetColumn(thisSession.thisGrid8_0, 1);
+            thisGrpBoxGrid0_0.Children.Add(thisSession.DataTransferStatusGrid);
+            Grid.SetRow(thisSession.DataTransferStatusGrid, 0);
+            Grid.SetColumn(thisSession.DataTransferStatusGrid, 1);
 
             thisGrpBox0_0.Content = thisGrpBoxGrid0_0;
             Grid.SetRow(thisGrpBox0_0, 0);
@@ -1357,9 +1357,9 @@ namespace FileToOracle
             }
 
 
-            thisSession.thisGrid11_0 = new Grid();
-            thisSession.thisGrid11_0.HorizontalAlignment = HorizontalAlignment.Stretch;
-            thisSession.thisGrid11_0.VerticalAlignment = VerticalAlignment.Top;
+            thisSession.QueryStatusGrid = new Grid();
+            thisSession.QueryStatusGrid.HorizontalAlignment = HorizontalAlignment.Stretch;
+            thisSession.QueryStatusGrid.VerticalAlignment = VerticalAlignment.Top;
 
             ColumnDefinition test11Col1 = new ColumnDefinition();
             ColumnDefinition test11Col2 = new ColumnDefinition();
@@ -1370,9 +1370,9 @@ namespace FileToOracle
             test11Col2.Width = new GridLength(110, GridUnitType.Pixel);
             test11Col3.Width = new GridLength(.5, GridUnitType.Star);
 
-            thisSession.thisGrid11_0.ColumnDefinitions.Add(test11Col1);
-            thisSession.thisGrid11_0.ColumnDefinitions.Add(test11Col2);
-            thisSession.thisGrid11_0.ColumnDefinitions.Add(test11Col3);
+            thisSession.QueryStatusGrid.ColumnDefinitions.Add(test11Col1);
+            thisSession.QueryStatusGrid.ColumnDefinitions.Add(test11Col2);
+            thisSession.QueryStatusGrid.ColumnDefinitions.Add(test11Col3);
 
             RowDefinition myRow11_0 = new RowDefinition();
             RowDefinition myRow11_1 = new RowDefinition();
@@ -1384,12 +1384,12 @@ namespace FileToOracle
             myRow11_2.Height = new GridLength(33, GridUnitType.Pixel);
             myRow11_3.Height = new GridLength(43, GridUnitType.Pixel);
             
-            thisSession.thisGrid11_0.RowDefinitions.Add(myRow11_0);
-            thisSession.thisGrid11_0.RowDefinitions.Add(myRow11_1);
-            thisSession.thisGrid11_0.RowDefinitions.Add(myRow11_2);
-            thisSession.thisGrid11_0.RowDefinitions.Add(myRow11_3);
+            thisSession.QueryStatusGrid.RowDefinitions.Add(myRow11_0);
+            thisSession.QueryStatusGrid.RowDefinitions.Add(myRow11_1);
+            thisSession.QueryStatusGrid.RowDefinitions.Add(myRow11_2);
+            thisSession.QueryStatusGrid.RowDefinitions.Add(myRow11_3);
 
-            thisSession.thisGrid11_0.ShowGridLines = false;
+            thisSession.QueryStatusGrid.ShowGridLines = false;
 
 
             Label thisLA11_0 = new Label();
@@ -1397,7 +1397,7 @@ namespace FileToOracle
             thisLA11_0.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisLA11_0, 0);
             Grid.SetColumn(thisLA11_0, 0);
-            thisSession.thisGrid11_0.Children.Add(thisLA11_0);
+            thisSession.QueryStatusGrid.Children.Add(thisLA11_0);
 
 
             thisSession.lblQueryStatusResult = new Label();
@@ -1405,27 +1405,27 @@ namespace FileToOracle
             thisSession.lblQueryStatusResult.VerticalAlignment = VerticalAlignment.Center;
             Grid.SetRow(thisSession.lblQueryStatusResult, 0);
             Grid.SetColumn(thisSession.lblQueryStatusResult, 1);
-            thisSession.thisGrid11_0.Children.Add(thisSession.lblQueryStatusResult);
+            thisSession.QueryStatusGrid.Children.Add(thisSession.lblQueryStatusResult);
 
 
 
             Style style11_0 = this.ErrorCrossTab["ErrorCrossButton"] as Style;
-            thisSession.thisCMB14 = new ErrorCrossButton();
-            thisSession.thisCMB14.HorizontalAlignment = HorizontalAlignment.Left;
-            thisSession.thisCMB14.VerticalAlignment = VerticalAlignment.Center;
-            thisSession.thisCMB14.Style = style11_0;
-            thisSession.thisCMB14.Width = 15;
-            thisSession.thisCMB14.Height = 15;
-            thisSession.thisCMB14.IsEnabled = true;
-            thisSession.thisCMB14.Name = "checkMbCon";
-            Grid.SetRow(thisSession.thisCMB14, 0);
-            Grid.SetColumn(thisSession.thisCMB14, 2);
-            thisSession.thisGrid11_0.Children.Add(thisSession.thisCMB14);
+            thisSession.QueryStatusErrorCross = new ErrorCrossButton();
+            thisSession.QueryStatusErrorCross.HorizontalAlignment = HorizontalAlignment.Left;
+            thisSession.QueryStatusErrorCross.VerticalAlignment = VerticalAlignment.Center;
+            thisSession.QueryStatusErrorCross.Style = style11_0;
+            thisSession.QueryStatusErrorCross.Width = 15;
+            thisSession.QueryStatusErrorCross.Height = 15;
+            thisSession.QueryStatusErrorCross.IsEnabled = true;
+            thisSession.QueryStatusErrorCross.Name = "checkMbCon";
+            Grid.SetRow(thisSession.QueryStatusErrorCross, 0);
+            Grid.SetColumn(thisSession.QueryStatusErrorCross, 2);
+            thisSession.QueryStatusGrid.Children.Add(thisSession.QueryStatusErrorCross);
 
             
-            thisGrpBoxGrid0_1.Children.Add(thisSession.thisGrid11_0);
-            Grid.SetRow(thisSession.thisGrid11_0, 0);
-            Grid.SetColumn(thisSession.thisGrid11_0, 1);
+            thisGrpBoxGrid0_1.Children.Add(thisSession.QueryStatusGrid);
+            Grid.SetRow(thisSession.QueryStatusGrid, 0);
+            Grid.SetColumn(thisSession.QueryStatusGrid, 1);
 
             thisGrpBox0_1.Content = thisGrpBoxGrid0_1;
             Grid.SetRow(thisGrpBox0_1, 0);

@@ -186,9 +186,9 @@ namespace FileToOracle
                 }));
 
                 //swap cancel button for play
-                ExecutingSession.thisGrid7_2.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                ExecutingSession.TransferButtonsGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    ExecutingSession.thisGrid7_2.Children.Remove(ExecutingSession.thisStopBtn);
+                    ExecutingSession.TransferButtonsGrid.Children.Remove(ExecutingSession.thisStopBtn);
                         #region Play Button
                         Style playBtnSt = PlayTab["PlayButton"] as Style;
 
@@ -202,7 +202,7 @@ namespace FileToOracle
                     ExecutingSession.thisPlayBtn.Click += thisPlayBtn_Click;
                     Grid.SetRow(ExecutingSession.thisPlayBtn, 0);
                     Grid.SetColumn(ExecutingSession.thisPlayBtn, 1);
-                    ExecutingSession.thisGrid7_2.Children.Add(ExecutingSession.thisPlayBtn);
+                    ExecutingSession.TransferButtonsGrid.Children.Add(ExecutingSession.thisPlayBtn);
                         #endregion
                    }));
 
@@ -223,48 +223,48 @@ namespace FileToOracle
                         ExecutingSession.txtQueryResult.Text = selectStr;
                     }));
 
-                    if (ExecutingSession.thisCMB15 == null)
+                    if (ExecutingSession.QueryStatusCheckMark == null)
                     {
-                        ExecutingSession.thisGrid11_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        ExecutingSession.QueryStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                         {
-                            ExecutingSession.thisGrid11_0.Children.Remove(ExecutingSession.thisCMB14);
+                            ExecutingSession.QueryStatusGrid.Children.Remove(ExecutingSession.QueryStatusErrorCross);
                             #region CheckMark Button
                             Style _imgSource = CheckMarkTab["CheckMarkButton"] as Style;
-                            ExecutingSession.thisCMB15 = new CheckMarkButton();
-                            ExecutingSession.thisCMB15.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            ExecutingSession.thisCMB15.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            ExecutingSession.thisCMB15.Style = _imgSource;
-                            ExecutingSession.thisCMB15.Width = 15;
-                            ExecutingSession.thisCMB15.Height = 15;
-                            ExecutingSession.thisCMB15.IsEnabled = true;
-                            ExecutingSession.thisCMB15.Name = "checkMbCon";
-                            Grid.SetRow(ExecutingSession.thisCMB15, 0);
-                            Grid.SetColumn(ExecutingSession.thisCMB15, 2);
-                            ExecutingSession.thisGrid11_0.Children.Add(ExecutingSession.thisCMB15);
-                            ExecutingSession.thisCMB14 = null;
+                            ExecutingSession.QueryStatusCheckMark = new CheckMarkButton();
+                            ExecutingSession.QueryStatusCheckMark.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.QueryStatusCheckMark.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.QueryStatusCheckMark.Style = _imgSource;
+                            ExecutingSession.QueryStatusCheckMark.Width = 15;
+                            ExecutingSession.QueryStatusCheckMark.Height = 15;
+                            ExecutingSession.QueryStatusCheckMark.IsEnabled = true;
+                            ExecutingSession.QueryStatusCheckMark.Name = "checkMbCon";
+                            Grid.SetRow(ExecutingSession.QueryStatusCheckMark, 0);
+                            Grid.SetColumn(ExecutingSession.QueryStatusCheckMark, 2);
+                            ExecutingSession.QueryStatusGrid.Children.Add(ExecutingSession.QueryStatusCheckMark);
+                            ExecutingSession.QueryStatusErrorCross = null;
                             #endregion
                         }));
                     }
 
-                    if (ExecutingSession.thisCMB13 == null)
+                    if (ExecutingSession.DataTransferCheckMark == null)
                     {
-                        ExecutingSession.thisGrid8_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        ExecutingSession.DataTransferStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                         {
-                            ExecutingSession.thisGrid8_0.Children.Remove(ExecutingSession.thisCMB12);
+                            ExecutingSession.DataTransferStatusGrid.Children.Remove(ExecutingSession.DataTransferErrorCross);
                             #region CheckMark Button
                             Style _imgSource = CheckMarkTab["CheckMarkButton"] as Style;
-                            ExecutingSession.thisCMB13 = new CheckMarkButton();
-                            ExecutingSession.thisCMB13.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            ExecutingSession.thisCMB13.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            ExecutingSession.thisCMB13.Style = _imgSource;
-                            ExecutingSession.thisCMB13.Width = 15;
-                            ExecutingSession.thisCMB13.Height = 15;
-                            ExecutingSession.thisCMB13.IsEnabled = true;
-                            ExecutingSession.thisCMB13.Name = "checkMbCon";
-                            Grid.SetRow(ExecutingSession.thisCMB13, 1);
-                            Grid.SetColumn(ExecutingSession.thisCMB13, 2);
-                            ExecutingSession.thisGrid8_0.Children.Add(ExecutingSession.thisCMB13);
-                            ExecutingSession.thisCMB12 = null;
+                            ExecutingSession.DataTransferCheckMark = new CheckMarkButton();
+                            ExecutingSession.DataTransferCheckMark.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.DataTransferCheckMark.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.DataTransferCheckMark.Style = _imgSource;
+                            ExecutingSession.DataTransferCheckMark.Width = 15;
+                            ExecutingSession.DataTransferCheckMark.Height = 15;
+                            ExecutingSession.DataTransferCheckMark.IsEnabled = true;
+                            ExecutingSession.DataTransferCheckMark.Name = "checkMbCon";
+                            Grid.SetRow(ExecutingSession.DataTransferCheckMark, 1);
+                            Grid.SetColumn(ExecutingSession.DataTransferCheckMark, 2);
+                            ExecutingSession.DataTransferStatusGrid.Children.Add(ExecutingSession.DataTransferCheckMark);
+                            ExecutingSession.DataTransferErrorCross = null;
                             #endregion
                         }));
                     }
@@ -284,25 +284,25 @@ namespace FileToOracle
                         ExecutingSession.lblQueryStatusResult.Content = "Not Generated";
                     }));
 
-                    if (ExecutingSession.thisCMB14 == null)
+                    if (ExecutingSession.QueryStatusErrorCross == null)
                     {
-                        ExecutingSession.thisGrid11_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        ExecutingSession.QueryStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                         {
-                            ExecutingSession.thisGrid11_0.Children.Remove(ExecutingSession.thisCMB15);
+                            ExecutingSession.QueryStatusGrid.Children.Remove(ExecutingSession.QueryStatusCheckMark);
                             #region CheckMark Button
                             Style _imgSource = ErrorCrossTab["ErrorCrossButton"] as Style;
-                            ExecutingSession.thisCMB14 = new ErrorCrossButton();
-                            ExecutingSession.thisCMB14.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            ExecutingSession.thisCMB14.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            ExecutingSession.thisCMB14.Style = _imgSource;
-                            ExecutingSession.thisCMB14.Width = 15;
-                            ExecutingSession.thisCMB14.Height = 15;
-                            ExecutingSession.thisCMB14.IsEnabled = true;
-                            ExecutingSession.thisCMB14.Name = "checkMbRes";
-                            Grid.SetRow(ExecutingSession.thisCMB14, 0);
-                            Grid.SetColumn(ExecutingSession.thisCMB14, 2);
-                            ExecutingSession.thisGrid11_0.Children.Add(ExecutingSession.thisCMB14);
-                            ExecutingSession.thisCMB15 = null;
+                            ExecutingSession.QueryStatusErrorCross = new ErrorCrossButton();
+                            ExecutingSession.QueryStatusErrorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.QueryStatusErrorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.QueryStatusErrorCross.Style = _imgSource;
+                            ExecutingSession.QueryStatusErrorCross.Width = 15;
+                            ExecutingSession.QueryStatusErrorCross.Height = 15;
+                            ExecutingSession.QueryStatusErrorCross.IsEnabled = true;
+                            ExecutingSession.QueryStatusErrorCross.Name = "checkMbRes";
+                            Grid.SetRow(ExecutingSession.QueryStatusErrorCross, 0);
+                            Grid.SetColumn(ExecutingSession.QueryStatusErrorCross, 2);
+                            ExecutingSession.QueryStatusGrid.Children.Add(ExecutingSession.QueryStatusErrorCross);
+                            ExecutingSession.QueryStatusCheckMark = null;
                             #endregion
                         }));
                     }
@@ -314,25 +314,25 @@ namespace FileToOracle
                     }));
 
 
-                    if (ExecutingSession.thisCMB12 == null)
+                    if (ExecutingSession.DataTransferErrorCross == null)
                     {
-                        ExecutingSession.thisGrid8_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                        ExecutingSession.DataTransferStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                         {
-                            ExecutingSession.thisGrid8_0.Children.Remove(ExecutingSession.thisCMB13);
+                            ExecutingSession.DataTransferStatusGrid.Children.Remove(ExecutingSession.DataTransferCheckMark);
                             #region CheckMark Button
                             Style _imgSource = ErrorCrossTab["ErrorCrossButton"] as Style;
-                            ExecutingSession.thisCMB12 = new ErrorCrossButton();
-                            ExecutingSession.thisCMB12.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            ExecutingSession.thisCMB12.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            ExecutingSession.thisCMB12.Style = _imgSource;
-                            ExecutingSession.thisCMB12.Width = 15;
-                            ExecutingSession.thisCMB12.Height = 15;
-                            ExecutingSession.thisCMB12.IsEnabled = true;
-                            ExecutingSession.thisCMB12.Name = "checkMbRes";
-                            Grid.SetRow(ExecutingSession.thisCMB12, 1);
-                            Grid.SetColumn(ExecutingSession.thisCMB12, 2);
-                            ExecutingSession.thisGrid8_0.Children.Add(ExecutingSession.thisCMB12);
-                            ExecutingSession.thisCMB13 = null;
+                            ExecutingSession.DataTransferErrorCross = new ErrorCrossButton();
+                            ExecutingSession.DataTransferErrorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            ExecutingSession.DataTransferErrorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            ExecutingSession.DataTransferErrorCross.Style = _imgSource;
+                            ExecutingSession.DataTransferErrorCross.Width = 15;
+                            ExecutingSession.DataTransferErrorCross.Height = 15;
+                            ExecutingSession.DataTransferErrorCross.IsEnabled = true;
+                            ExecutingSession.DataTransferErrorCross.Name = "checkMbRes";
+                            Grid.SetRow(ExecutingSession.DataTransferErrorCross, 1);
+                            Grid.SetColumn(ExecutingSession.DataTransferErrorCross, 2);
+                            ExecutingSession.DataTransferStatusGrid.Children.Add(ExecutingSession.DataTransferErrorCross);
+                            ExecutingSession.DataTransferCheckMark = null;
                             #endregion
                         }));
                     }

@@ -119,31 +119,31 @@ namespace FileToOracle
 
             if (thisDBTools.IsConnected)
             {
-                CurrentSession.thisGrid3_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
+                CurrentSession.ConnectionStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
                     delegate()
                     {
-                        if (CurrentSession.thisCMB2 == null)
+                        if (CurrentSession.ConnectionTestCheckMark == null)
                         {
-                            CurrentSession.thisGrid3_0.Children.Remove(CurrentSession.thisCMB3);
+                            CurrentSession.ConnectionStatusGrid.Children.Remove(CurrentSession.ConnectionTestErrorCross);
                             Style st = CheckMarkTab["CheckMarkButton"] as Style;
-                            CurrentSession.thisCMB2 = new CheckMarkButton();
-                            CurrentSession.thisCMB2.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            CurrentSession.thisCMB2.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            CurrentSession.thisCMB2.Style = st;
-                            CurrentSession.thisCMB2.Width = 15;
-                            CurrentSession.thisCMB2.Height = 15;
-                            CurrentSession.thisCMB2.IsEnabled = true;
-                            CurrentSession.thisCMB2.Name = "checkMbCon";
-                            Grid.SetRow(CurrentSession.thisCMB2, 1);
-                            Grid.SetColumn(CurrentSession.thisCMB2, 2);
-                            CurrentSession.thisGrid3_0.Children.Add(CurrentSession.thisCMB2);
+                            CurrentSession.ConnectionTestCheckMark = new CheckMarkButton();
+                            CurrentSession.ConnectionTestCheckMark.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.ConnectionTestCheckMark.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.ConnectionTestCheckMark.Style = st;
+                            CurrentSession.ConnectionTestCheckMark.Width = 15;
+                            CurrentSession.ConnectionTestCheckMark.Height = 15;
+                            CurrentSession.ConnectionTestCheckMark.IsEnabled = true;
+                            CurrentSession.ConnectionTestCheckMark.Name = "checkMbCon";
+                            Grid.SetRow(CurrentSession.ConnectionTestCheckMark, 1);
+                            Grid.SetColumn(CurrentSession.ConnectionTestCheckMark, 2);
+                            CurrentSession.ConnectionStatusGrid.Children.Add(CurrentSession.ConnectionTestCheckMark);
                         }
-                        CurrentSession.thisGrid3_0.Children.Remove(CurrentSession.imgDataBaseCurrentAction);
+                        CurrentSession.ConnectionStatusGrid.Children.Remove(CurrentSession.imgDataBaseCurrentAction);
                         CurrentSession.imgDataBaseCurrentAction = new Image();
                         CurrentSession.imgDataBaseCurrentAction.Width = 23;
                         CurrentSession.imgDataBaseCurrentAction.Height = 23;
                         CurrentSession.imgDataBaseCurrentAction.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                        CurrentSession.thisGrid3_0.Children.Add(CurrentSession.imgDataBaseCurrentAction);
+                        CurrentSession.ConnectionStatusGrid.Children.Add(CurrentSession.imgDataBaseCurrentAction);
                         Grid.SetRow(CurrentSession.imgDataBaseCurrentAction, 2);
                         Grid.SetColumn(CurrentSession.imgDataBaseCurrentAction, 1);
                         CurrentSession.lblDataBaseCurrentAction.Content = "";
@@ -173,25 +173,25 @@ namespace FileToOracle
             }
             else
             {
-                if (CurrentSession.thisCMB2 != null)
+                if (CurrentSession.ConnectionTestCheckMark != null)
                 {
-                    CurrentSession.thisGrid3_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
+                    CurrentSession.ConnectionStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
                         delegate()
                         {
-                            CurrentSession.thisGrid3_0.Children.Remove(CurrentSession.thisCMB2);
+                            CurrentSession.ConnectionStatusGrid.Children.Remove(CurrentSession.ConnectionTestCheckMark);
                             Style st = ErrorCrossTab["ErrorCrossButton"] as Style;
-                            CurrentSession.thisCMB3 = new ErrorCrossButton();
-                            CurrentSession.thisCMB3.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            CurrentSession.thisCMB3.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            CurrentSession.thisCMB3.Style = st;
-                            CurrentSession.thisCMB3.Width = 15;
-                            CurrentSession.thisCMB3.Height = 15;
-                            CurrentSession.thisCMB3.IsEnabled = true;
-                            CurrentSession.thisCMB3.Name = "checkMbRes";
-                            Grid.SetRow(CurrentSession.thisCMB3, 1);
-                            Grid.SetColumn(CurrentSession.thisCMB3, 2);
-                            CurrentSession.thisGrid3_0.Children.Add(CurrentSession.thisCMB3);
-                            CurrentSession.thisCMB2 = null;
+                            CurrentSession.ConnectionTestErrorCross = new ErrorCrossButton();
+                            CurrentSession.ConnectionTestErrorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.ConnectionTestErrorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.ConnectionTestErrorCross.Style = st;
+                            CurrentSession.ConnectionTestErrorCross.Width = 15;
+                            CurrentSession.ConnectionTestErrorCross.Height = 15;
+                            CurrentSession.ConnectionTestErrorCross.IsEnabled = true;
+                            CurrentSession.ConnectionTestErrorCross.Name = "checkMbRes";
+                            Grid.SetRow(CurrentSession.ConnectionTestErrorCross, 1);
+                            Grid.SetColumn(CurrentSession.ConnectionTestErrorCross, 2);
+                            CurrentSession.ConnectionStatusGrid.Children.Add(CurrentSession.ConnectionTestErrorCross);
+                            CurrentSession.ConnectionTestCheckMark = null;
                         })
                     );
                 }
@@ -292,24 +292,24 @@ namespace FileToOracle
 
             if (CurrentSession.thisDBTools.IsConnected)
             {
-                CurrentSession.thisGrid3_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
+                CurrentSession.ConnectionStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
                     delegate()
                     {
-                        if (CurrentSession.thisCMB0 == null)
+                        if (CurrentSession.ConnectionStatusCheckMark == null)
                         {
-                            CurrentSession.thisGrid3_0.Children.Remove(CurrentSession.thisCMB1);
+                            CurrentSession.ConnectionStatusGrid.Children.Remove(CurrentSession.ConnectionStatusErrorCross);
                             Style st = CheckMarkTab["CheckMarkButton"] as Style;
-                            CurrentSession.thisCMB0 = new CheckMarkButton();
-                            CurrentSession.thisCMB0.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            CurrentSession.thisCMB0.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            CurrentSession.thisCMB0.Style = st;
-                            CurrentSession.thisCMB0.Width = 15;
-                            CurrentSession.thisCMB0.Height = 15;
-                            CurrentSession.thisCMB0.IsEnabled = true;
-                            CurrentSession.thisCMB0.Name = "checkMbCon";
-                            Grid.SetRow(CurrentSession.thisCMB0, 0);
-                            Grid.SetColumn(CurrentSession.thisCMB0, 2);
-                            CurrentSession.thisGrid3_0.Children.Add(CurrentSession.thisCMB0);
+                            CurrentSession.ConnectionStatusCheckMark = new CheckMarkButton();
+                            CurrentSession.ConnectionStatusCheckMark.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.ConnectionStatusCheckMark.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.ConnectionStatusCheckMark.Style = st;
+                            CurrentSession.ConnectionStatusCheckMark.Width = 15;
+                            CurrentSession.ConnectionStatusCheckMark.Height = 15;
+                            CurrentSession.ConnectionStatusCheckMark.IsEnabled = true;
+                            CurrentSession.ConnectionStatusCheckMark.Name = "checkMbCon";
+                            Grid.SetRow(CurrentSession.ConnectionStatusCheckMark, 0);
+                            Grid.SetColumn(CurrentSession.ConnectionStatusCheckMark, 2);
+                            CurrentSession.ConnectionStatusGrid.Children.Add(CurrentSession.ConnectionStatusCheckMark);
                         }
                         CurrentSession.lblConnectionStatusResult.Content = "Connected";
                     })
@@ -328,25 +328,25 @@ namespace FileToOracle
             }
             else
             {
-                if (CurrentSession.thisCMB0 != null)
+                if (CurrentSession.ConnectionStatusCheckMark != null)
                 {
-                    CurrentSession.thisGrid3_0.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
+                    CurrentSession.ConnectionStatusGrid.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
                         delegate()
                         {
-                            CurrentSession.thisGrid3_0.Children.Remove(CurrentSession.thisCMB0);
+                            CurrentSession.ConnectionStatusGrid.Children.Remove(CurrentSession.ConnectionStatusCheckMark);
                             Style st = ErrorCrossTab["ErrorCrossButton"] as Style;
-                            CurrentSession.thisCMB1 = new ErrorCrossButton();
-                            CurrentSession.thisCMB1.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            CurrentSession.thisCMB1.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            CurrentSession.thisCMB1.Style = st;
-                            CurrentSession.thisCMB1.Width = 15;
-                            CurrentSession.thisCMB1.Height = 15;
-                            CurrentSession.thisCMB1.IsEnabled = true;
-                            CurrentSession.thisCMB1.Name = "checkMbRes";
-                            Grid.SetRow(CurrentSession.thisCMB1, 0);
-                            Grid.SetColumn(CurrentSession.thisCMB1, 2);
-                            CurrentSession.thisGrid3_0.Children.Add(CurrentSession.thisCMB1);
-                            CurrentSession.thisCMB0 = null;
+                            CurrentSession.ConnectionStatusErrorCross = new ErrorCrossButton();
+                            CurrentSession.ConnectionStatusErrorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.ConnectionStatusErrorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.ConnectionStatusErrorCross.Style = st;
+                            CurrentSession.ConnectionStatusErrorCross.Width = 15;
+                            CurrentSession.ConnectionStatusErrorCross.Height = 15;
+                            CurrentSession.ConnectionStatusErrorCross.IsEnabled = true;
+                            CurrentSession.ConnectionStatusErrorCross.Name = "checkMbRes";
+                            Grid.SetRow(CurrentSession.ConnectionStatusErrorCross, 0);
+                            Grid.SetColumn(CurrentSession.ConnectionStatusErrorCross, 2);
+                            CurrentSession.ConnectionStatusGrid.Children.Add(CurrentSession.ConnectionStatusErrorCross);
+                            CurrentSession.ConnectionStatusCheckMark = null;
                         })
                     );
                 }

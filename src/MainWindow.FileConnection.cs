@@ -118,26 +118,26 @@ namespace FileToOracle
             #endregion
 
             #region RESETING CONNECTION TEST STATUS
-            if (CurrentSession.thisCMB07 != null)
-                CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+            if (CurrentSession.FileConnectionStatusCheckMark != null)
+                CurrentSession.FileConnectionStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                 {
-                    CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB07);
+                    CurrentSession.FileConnectionStatusGrid.Children.Remove(CurrentSession.FileConnectionStatusCheckMark);
 
                     // ======= ErrorCrossButton =======
                     Style ErrorCrossStyle = ErrorCrossTab["ErrorCrossButton"] as Style;
-                    CurrentSession.thisCMB06 = new ErrorCrossButton();
-                    CurrentSession.thisCMB06.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                    CurrentSession.thisCMB06.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                    CurrentSession.thisCMB06.Style = ErrorCrossStyle;
-                    CurrentSession.thisCMB06.Width = 15;
-                    CurrentSession.thisCMB06.Height = 15;
-                    CurrentSession.thisCMB06.IsEnabled = true;
-                    CurrentSession.thisCMB06.Name = "checkMbRes";
+                    CurrentSession.FileConnectionStatusErrorCross = new ErrorCrossButton();
+                    CurrentSession.FileConnectionStatusErrorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                    CurrentSession.FileConnectionStatusErrorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                    CurrentSession.FileConnectionStatusErrorCross.Style = ErrorCrossStyle;
+                    CurrentSession.FileConnectionStatusErrorCross.Width = 15;
+                    CurrentSession.FileConnectionStatusErrorCross.Height = 15;
+                    CurrentSession.FileConnectionStatusErrorCross.IsEnabled = true;
+                    CurrentSession.FileConnectionStatusErrorCross.Name = "checkMbRes";
 
-                    Grid.SetRow(CurrentSession.thisCMB06, 0);
-                    Grid.SetColumn(CurrentSession.thisCMB06, 2);
-                    CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB06);
-                    CurrentSession.thisCMB07 = null;
+                    Grid.SetRow(CurrentSession.FileConnectionStatusErrorCross, 0);
+                    Grid.SetColumn(CurrentSession.FileConnectionStatusErrorCross, 2);
+                    CurrentSession.FileConnectionStatusGrid.Children.Add(CurrentSession.FileConnectionStatusErrorCross);
+                    CurrentSession.FileConnectionStatusCheckMark = null;
                 }));
 
 
@@ -251,39 +251,39 @@ namespace FileToOracle
                 }
 
                                 #region CHANING THE BUTTONS ON SUCCESS
-                this.CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                this.CurrentSession.FileConnectionStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                     new Action(() =>
                     {
-                        if (CurrentSession.thisCMB09 == null)
+                        if (CurrentSession.FileConnectionTestCheckMark == null)
                         {
 
-                            CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB08);
+                            CurrentSession.FileConnectionStatusGrid.Children.Remove(CurrentSession.FileConnectionTestErrorCross);
 
 
                             // ======= CheckMarkButton =======
                             Style CheckMarkStyle = CheckMarkTab["CheckMarkButton"] as Style;
-                            CurrentSession.thisCMB09 = new CheckMarkButton();
-                            CurrentSession.thisCMB09.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            CurrentSession.thisCMB09.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            CurrentSession.thisCMB09.Style = CheckMarkStyle;
-                            CurrentSession.thisCMB09.Width = 15;
-                            CurrentSession.thisCMB09.Height = 15;
-                            CurrentSession.thisCMB09.IsEnabled = true;
-                            CurrentSession.thisCMB09.Name = "checkMbCon";
+                            CurrentSession.FileConnectionTestCheckMark = new CheckMarkButton();
+                            CurrentSession.FileConnectionTestCheckMark.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.FileConnectionTestCheckMark.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.FileConnectionTestCheckMark.Style = CheckMarkStyle;
+                            CurrentSession.FileConnectionTestCheckMark.Width = 15;
+                            CurrentSession.FileConnectionTestCheckMark.Height = 15;
+                            CurrentSession.FileConnectionTestCheckMark.IsEnabled = true;
+                            CurrentSession.FileConnectionTestCheckMark.Name = "checkMbCon";
 
-                            Grid.SetRow(CurrentSession.thisCMB09, 1);
-                            Grid.SetColumn(CurrentSession.thisCMB09, 2);
-                            CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB09);
+                            Grid.SetRow(CurrentSession.FileConnectionTestCheckMark, 1);
+                            Grid.SetColumn(CurrentSession.FileConnectionTestCheckMark, 2);
+                            CurrentSession.FileConnectionStatusGrid.Children.Add(CurrentSession.FileConnectionTestCheckMark);
 
                         }
-                        CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.imgFileCurrentAction);
+                        CurrentSession.FileConnectionStatusGrid.Children.Remove(CurrentSession.imgFileCurrentAction);
 
 
                         CurrentSession.imgFileCurrentAction = new System.Windows.Controls.Image();
                         CurrentSession.imgFileCurrentAction.Width = 23;
                         CurrentSession.imgFileCurrentAction.Height = 23;
                         CurrentSession.imgFileCurrentAction.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                        CurrentSession.thisGrid6_0.Children.Add(CurrentSession.imgFileCurrentAction);
+                        CurrentSession.FileConnectionStatusGrid.Children.Add(CurrentSession.imgFileCurrentAction);
                         Grid.SetRow(CurrentSession.imgFileCurrentAction, 2);
                         Grid.SetColumn(CurrentSession.imgFileCurrentAction, 1);
                         CurrentSession.lblFileCurrentAction.Content = "";
@@ -313,26 +313,26 @@ namespace FileToOracle
             catch (Exception ex)
             {
                 #region CHANING THE BUTTONS ON ERROR
-                if (CurrentSession.thisCMB09 != null)
-                    CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                if (CurrentSession.FileConnectionTestCheckMark != null)
+                    CurrentSession.FileConnectionStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                                     {
-                                        CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB09);
+                                        CurrentSession.FileConnectionStatusGrid.Children.Remove(CurrentSession.FileConnectionTestCheckMark);
 
                                         // ======= ErrorCrossButton =======
                                         Style ErrorCrossStyle = ErrorCrossTab["ErrorCrossButton"] as Style;
-                                        CurrentSession.thisCMB08 = new ErrorCrossButton();
-                                        CurrentSession.thisCMB08.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                                        CurrentSession.thisCMB08.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                                        CurrentSession.thisCMB08.Style = ErrorCrossStyle;
-                                        CurrentSession.thisCMB08.Width = 15;
-                                        CurrentSession.thisCMB08.Height = 15;
-                                        CurrentSession.thisCMB08.IsEnabled = true;
-                                        CurrentSession.thisCMB08.Name = "checkMbRes";
+                                        CurrentSession.FileConnectionTestErrorCross = new ErrorCrossButton();
+                                        CurrentSession.FileConnectionTestErrorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                                        CurrentSession.FileConnectionTestErrorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                                        CurrentSession.FileConnectionTestErrorCross.Style = ErrorCrossStyle;
+                                        CurrentSession.FileConnectionTestErrorCross.Width = 15;
+                                        CurrentSession.FileConnectionTestErrorCross.Height = 15;
+                                        CurrentSession.FileConnectionTestErrorCross.IsEnabled = true;
+                                        CurrentSession.FileConnectionTestErrorCross.Name = "checkMbRes";
 
-                                        Grid.SetRow(CurrentSession.thisCMB08, 1);
-                                        Grid.SetColumn(CurrentSession.thisCMB08, 2);
-                                        CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB08);
-                                        CurrentSession.thisCMB09 = null;
+                                        Grid.SetRow(CurrentSession.FileConnectionTestErrorCross, 1);
+                                        Grid.SetColumn(CurrentSession.FileConnectionTestErrorCross, 2);
+                                        CurrentSession.FileConnectionStatusGrid.Children.Add(CurrentSession.FileConnectionTestErrorCross);
+                                        CurrentSession.FileConnectionTestCheckMark = null;
                                     }));
 
 
@@ -456,35 +456,35 @@ namespace FileToOracle
 
 
                 #region CHANING THE BUTTONS ON SUCCESS
-                this.CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                this.CurrentSession.FileConnectionStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                     new Action(() =>
                     {
-                        if (CurrentSession.thisCMB07 == null)
+                        if (CurrentSession.FileConnectionStatusCheckMark == null)
                         {
-                            CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB06);
+                            CurrentSession.FileConnectionStatusGrid.Children.Remove(CurrentSession.FileConnectionStatusErrorCross);
                             // ======= CheckMarkButton =======
                             Style CheckMarkStyle = CheckMarkTab["CheckMarkButton"] as Style;
-                            CurrentSession.thisCMB07 = new CheckMarkButton();
-                            CurrentSession.thisCMB07.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            CurrentSession.thisCMB07.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                            CurrentSession.thisCMB07.Style = CheckMarkStyle;
-                            CurrentSession.thisCMB07.Width = 15;
-                            CurrentSession.thisCMB07.Height = 15;
-                            CurrentSession.thisCMB07.IsEnabled = true;
-                            CurrentSession.thisCMB07.Name = "checkMbCon";
+                            CurrentSession.FileConnectionStatusCheckMark = new CheckMarkButton();
+                            CurrentSession.FileConnectionStatusCheckMark.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            CurrentSession.FileConnectionStatusCheckMark.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                            CurrentSession.FileConnectionStatusCheckMark.Style = CheckMarkStyle;
+                            CurrentSession.FileConnectionStatusCheckMark.Width = 15;
+                            CurrentSession.FileConnectionStatusCheckMark.Height = 15;
+                            CurrentSession.FileConnectionStatusCheckMark.IsEnabled = true;
+                            CurrentSession.FileConnectionStatusCheckMark.Name = "checkMbCon";
 
-                            Grid.SetRow(CurrentSession.thisCMB07, 0);
-                            Grid.SetColumn(CurrentSession.thisCMB07, 2);
-                            CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB07);
+                            Grid.SetRow(CurrentSession.FileConnectionStatusCheckMark, 0);
+                            Grid.SetColumn(CurrentSession.FileConnectionStatusCheckMark, 2);
+                            CurrentSession.FileConnectionStatusGrid.Children.Add(CurrentSession.FileConnectionStatusCheckMark);
 
                         }
-                        CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.imgFileCurrentAction);
+                        CurrentSession.FileConnectionStatusGrid.Children.Remove(CurrentSession.imgFileCurrentAction);
 
                         CurrentSession.imgFileCurrentAction = new System.Windows.Controls.Image();
                         CurrentSession.imgFileCurrentAction.Width = 23;
                         CurrentSession.imgFileCurrentAction.Height = 23;
                         CurrentSession.imgFileCurrentAction.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                        CurrentSession.thisGrid6_0.Children.Add(CurrentSession.imgFileCurrentAction);
+                        CurrentSession.FileConnectionStatusGrid.Children.Add(CurrentSession.imgFileCurrentAction);
                         Grid.SetRow(CurrentSession.imgFileCurrentAction, 2);
                         Grid.SetColumn(CurrentSession.imgFileCurrentAction, 1);
                         CurrentSession.lblFileCurrentAction.Content = "";
@@ -526,25 +526,25 @@ namespace FileToOracle
                     CurrentSession.FileConnectionCsv = null;
                 }
 
-                if (CurrentSession.thisCMB07 != null)
-                    CurrentSession.thisGrid6_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                if (CurrentSession.FileConnectionStatusCheckMark != null)
+                    CurrentSession.FileConnectionStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                             {
-                                CurrentSession.thisGrid6_0.Children.Remove(CurrentSession.thisCMB07);
+                                CurrentSession.FileConnectionStatusGrid.Children.Remove(CurrentSession.FileConnectionStatusCheckMark);
 
                                 Style ErrorCrossStyle = ErrorCrossTab["ErrorCrossButton"] as Style;
-                                CurrentSession.thisCMB06 = new ErrorCrossButton();
-                                CurrentSession.thisCMB06.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                                CurrentSession.thisCMB06.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                                CurrentSession.thisCMB06.Style = ErrorCrossStyle;
-                                CurrentSession.thisCMB06.Width = 15;
-                                CurrentSession.thisCMB06.Height = 15;
-                                CurrentSession.thisCMB06.IsEnabled = true;
-                                CurrentSession.thisCMB06.Name = "checkMbRes";
+                                CurrentSession.FileConnectionStatusErrorCross = new ErrorCrossButton();
+                                CurrentSession.FileConnectionStatusErrorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                                CurrentSession.FileConnectionStatusErrorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                                CurrentSession.FileConnectionStatusErrorCross.Style = ErrorCrossStyle;
+                                CurrentSession.FileConnectionStatusErrorCross.Width = 15;
+                                CurrentSession.FileConnectionStatusErrorCross.Height = 15;
+                                CurrentSession.FileConnectionStatusErrorCross.IsEnabled = true;
+                                CurrentSession.FileConnectionStatusErrorCross.Name = "checkMbRes";
 
-                                Grid.SetRow(CurrentSession.thisCMB06, 0);
-                                Grid.SetColumn(CurrentSession.thisCMB06, 2);
-                                CurrentSession.thisGrid6_0.Children.Add(CurrentSession.thisCMB06);
-                                CurrentSession.thisCMB07 = null;
+                                Grid.SetRow(CurrentSession.FileConnectionStatusErrorCross, 0);
+                                Grid.SetColumn(CurrentSession.FileConnectionStatusErrorCross, 2);
+                                CurrentSession.FileConnectionStatusGrid.Children.Add(CurrentSession.FileConnectionStatusErrorCross);
+                                CurrentSession.FileConnectionStatusCheckMark = null;
                             }));
 
 

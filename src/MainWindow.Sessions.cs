@@ -32,8 +32,8 @@ namespace FileToOracle
 	/// Interaction logic for MainWindow.xaml
 	/// </summary>
 	public partial class MainWindow : Window {
-        public static RoutedCommand Command1 = new RoutedCommand();
-        public static RoutedCommand Command2 = new RoutedCommand();
+        public static RoutedCommand ExitCommand = new RoutedCommand();
+        public static RoutedCommand NewSessionCommand = new RoutedCommand();
 
         public class TabItemSession
         {
@@ -200,11 +200,11 @@ namespace FileToOracle
             public DataTransfer.DbTools thisDBTools = null;
 
 
-            public Grid thisGrid3_0 = null;
-            public CheckMarkButton thisCMB0 = null;
-            public ErrorCrossButton thisCMB1 = null;
-            public CheckMarkButton thisCMB2 = null;
-            public ErrorCrossButton thisCMB3 = null;
+            public Grid ConnectionStatusGrid = null;
+            public CheckMarkButton ConnectionStatusCheckMark = null;
+            public ErrorCrossButton ConnectionStatusErrorCross = null;
+            public CheckMarkButton ConnectionTestCheckMark = null;
+            public ErrorCrossButton ConnectionTestErrorCross = null;
 
 
             public Label lblConnectionTestResult = null;
@@ -224,7 +224,7 @@ namespace FileToOracle
             public Label lblDataBaseCurrentAction = null;
             public Image imgDataBaseCurrentAction = null;
 
-            public Grid thisGrid6_0 = null;
+            public Grid FileConnectionStatusGrid = null;
 
 
             public Grid DragDropGrid = null;
@@ -242,10 +242,10 @@ namespace FileToOracle
             public string strFileName = "";
 
 
-            public ErrorCrossButton thisCMB06 = null;
-            public CheckMarkButton thisCMB07 = null;
-            public ErrorCrossButton thisCMB08 = null;
-            public CheckMarkButton thisCMB09 = null;
+            public ErrorCrossButton FileConnectionStatusErrorCross = null;
+            public CheckMarkButton FileConnectionStatusCheckMark = null;
+            public ErrorCrossButton FileConnectionTestErrorCross = null;
+            public CheckMarkButton FileConnectionTestCheckMark = null;
 
 
 
@@ -259,7 +259,7 @@ namespace FileToOracle
 
             public TextBox txtTableColumnWidth = null;
 
-            public System.Windows.Controls.Grid thisGrid8_0 = null;
+            public System.Windows.Controls.Grid DataTransferStatusGrid = null;
 
 
             public enum FileConnectionType
@@ -275,10 +275,10 @@ namespace FileToOracle
             public System.Windows.Controls.CheckBox ChkUsePrefixAsColumnNames = null;
             public System.Windows.Controls.CheckBox ChkUseFileHeaderAsColumnNames = null;
 
-            public ErrorCrossButton thisCMB10 = null;
-            public CheckMarkButton thisCMB11 = null;
-            public ErrorCrossButton thisCMB12 = null;
-            public CheckMarkButton thisCMB13 = null;
+            public ErrorCrossButton DatabaseStatusErrorCross = null;
+            public CheckMarkButton DatabaseStatusCheckMark = null;
+            public ErrorCrossButton DataTransferErrorCross = null;
+            public CheckMarkButton DataTransferCheckMark = null;
 
             public Label lblDatabaseConnectionResult = null;
             public Label lblDataTransferResult = null;
@@ -316,7 +316,7 @@ namespace FileToOracle
                 get { return thisProgBar.Maximum - thisProgBar.Minimum; }
             }
 
-            public Grid thisGrid7_2 = null;
+            public Grid TransferButtonsGrid = null;
 
             public PlayButton thisPlayBtn = null;
 
@@ -325,13 +325,13 @@ namespace FileToOracle
             public StopButton thisStopBtn = null;
             public Boolean m_abort = false;
 
-            public ErrorCrossButton thisCMB14 = null;
-            public CheckMarkButton thisCMB15 = null;
+            public ErrorCrossButton QueryStatusErrorCross = null;
+            public CheckMarkButton QueryStatusCheckMark = null;
 
             public TextBox txtQueryResult = null;
             public TextBox txtQueryNotes = null;
 
-            public Grid thisGrid11_0 = null;
+            public Grid QueryStatusGrid = null;
 
             public Label lblQueryStatusResult = null;
 

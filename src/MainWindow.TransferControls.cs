@@ -145,9 +145,9 @@ namespace FileToOracle {
                                     + (this.CurrentSession.DBName + ("] on server [" 
                                     + (this.CurrentSession.strServerName + "]")))));
                 }
-                this.CurrentSession.thisGrid8_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                            if ((this.CurrentSession.thisCMB11 == null)) {
-                                this.CurrentSession.thisGrid8_0.Children.Remove(this.CurrentSession.thisCMB10);
+                this.CurrentSession.DataTransferStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
+                            if ((this.CurrentSession.DatabaseStatusCheckMark == null)) {
+                                this.CurrentSession.DataTransferStatusGrid.Children.Remove(this.CurrentSession.DatabaseStatusErrorCross);
                                 System.Windows.Style checkMarkCheckMarkButtonTabColored = CheckMarkTab["CheckMarkButton"] as System.Windows.Style;
                                 CheckMarkButton resultAndErrorCheckMark2 = new CheckMarkButton();
                                 resultAndErrorCheckMark2.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
@@ -159,15 +159,15 @@ namespace FileToOracle {
                                 resultAndErrorCheckMark2.Name = "checkMbCon";
                                 System.Windows.Controls.Grid.SetRow(resultAndErrorCheckMark2, 0);
                                 System.Windows.Controls.Grid.SetColumn(resultAndErrorCheckMark2, 2);
-                                this.CurrentSession.thisGrid8_0.Children.Add(resultAndErrorCheckMark2);
-                                this.CurrentSession.thisCMB11 = resultAndErrorCheckMark2;
+                                this.CurrentSession.DataTransferStatusGrid.Children.Add(resultAndErrorCheckMark2);
+                                this.CurrentSession.DatabaseStatusCheckMark = resultAndErrorCheckMark2;
                             }
-                            this.CurrentSession.thisGrid8_0.Children.Remove(this.CurrentSession.imgDataTransferAction);
+                            this.CurrentSession.DataTransferStatusGrid.Children.Remove(this.CurrentSession.imgDataTransferAction);
                             System.Windows.Controls.Image progressGif3 = new System.Windows.Controls.Image();
                             progressGif3.Width = 23;
                             progressGif3.Height = 23;
                             progressGif3.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            this.CurrentSession.thisGrid8_0.Children.Add(progressGif3);
+                            this.CurrentSession.DataTransferStatusGrid.Children.Add(progressGif3);
                             System.Windows.Controls.Grid.SetRow(progressGif3, 2);
                             System.Windows.Controls.Grid.SetColumn(progressGif3, 1);
                             this.CurrentSession.imgDataTransferAction = progressGif3;
@@ -185,9 +185,9 @@ namespace FileToOracle {
                 this.CurrentSession.DBPrevName = this.CurrentSession.DBName;
             }
             catch (System.Exception databaseConnectionException) {
-                if ((this.CurrentSession.thisCMB11 != null)) {
-                    this.CurrentSession.thisGrid8_0.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                                this.CurrentSession.thisGrid8_0.Children.Remove(this.CurrentSession.thisCMB11);
+                if ((this.CurrentSession.DatabaseStatusCheckMark != null)) {
+                    this.CurrentSession.DataTransferStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
+                                this.CurrentSession.DataTransferStatusGrid.Children.Remove(this.CurrentSession.DatabaseStatusCheckMark);
                                 System.Windows.Style errorCrossErrorButtonCrossTabColored = ErrorCrossTab["ErrorCrossButton"] as System.Windows.Style;
                                 ErrorCrossButton resultAndErrorMark2 = new ErrorCrossButton();
                                 resultAndErrorMark2.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
@@ -199,9 +199,9 @@ namespace FileToOracle {
                                 resultAndErrorMark2.Name = "checkMbRes";
                                 System.Windows.Controls.Grid.SetRow(resultAndErrorMark2, 0);
                                 System.Windows.Controls.Grid.SetColumn(resultAndErrorMark2, 2);
-                                this.CurrentSession.thisGrid8_0.Children.Add(resultAndErrorMark2);
-                                this.CurrentSession.thisCMB10 = resultAndErrorMark2;
-                                this.CurrentSession.thisCMB11 = null;
+                                this.CurrentSession.DataTransferStatusGrid.Children.Add(resultAndErrorMark2);
+                                this.CurrentSession.DatabaseStatusErrorCross = resultAndErrorMark2;
+                                this.CurrentSession.DatabaseStatusCheckMark = null;
                             })));
                 }
                 this.CurrentSession.imgDataTransferAction.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
@@ -339,7 +339,7 @@ namespace FileToOracle {
                                 this.ExecutingSession.thisProgBar.Minimum = 0;
                                 this.ExecutingSession.thisProgBar.Maximum = 0;
                                 this.ExecutingSession.thisProgBar.Value = 0;
-                                this.ExecutingSession.thisGrid7_2.Children.Remove(this.ExecutingSession.thisPlayBtn);
+                                this.ExecutingSession.TransferButtonsGrid.Children.Remove(this.ExecutingSession.thisPlayBtn);
                                 System.Windows.Style stopStopButtonStopTabColored = StopTab["StopButton"] as System.Windows.Style;
                                 StopButton resultAndErrorPlayButton = new StopButton();
                                 resultAndErrorPlayButton.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
@@ -351,7 +351,7 @@ namespace FileToOracle {
                                 resultAndErrorPlayButton.Click += new System.Windows.RoutedEventHandler(this.thisStopBtn_Click);
                                 System.Windows.Controls.Grid.SetRow(resultAndErrorPlayButton, 0);
                                 System.Windows.Controls.Grid.SetColumn(resultAndErrorPlayButton, 1);
-                                this.ExecutingSession.thisGrid7_2.Children.Add(resultAndErrorPlayButton);
+                                this.ExecutingSession.TransferButtonsGrid.Children.Add(resultAndErrorPlayButton);
                                 this.ExecutingSession.thisStopBtn = resultAndErrorPlayButton;
                                 this.ExecutingSession.DataTransferWorker = new System.ComponentModel.BackgroundWorker();
                                 this.ExecutingSession.DataTransferWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.DataTransferWorker_DoWork);

@@ -30,10 +30,10 @@ namespace FileToOracle
 	{
 		InitializeComponent();
 
-		Command1.InputGestures.Add(new KeyGesture(Key.E, ModifierKeys.Control));
-		Command2.InputGestures.Add(new KeyGesture(Key.N, ModifierKeys.Control));
-		this.CommandBindings.Add(new CommandBinding(Command1, handle_close_app_from_command));
-		this.CommandBindings.Add(new CommandBinding(Command2, handle_new_session_from_command));
+		ExitCommand.InputGestures.Add(new KeyGesture(Key.E, ModifierKeys.Control));
+		NewSessionCommand.InputGestures.Add(new KeyGesture(Key.N, ModifierKeys.Control));
+		this.CommandBindings.Add(new CommandBinding(ExitCommand, handle_close_app_from_command));
+		this.CommandBindings.Add(new CommandBinding(NewSessionCommand, handle_new_session_from_command));
 
 
 
