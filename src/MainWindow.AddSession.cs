@@ -18,7 +18,7 @@ namespace FileToOracle
     /// </summary>
     public partial class MainWindow : Window
     {
-        public void AddSession(XmlNode thisND, XmlNode thisND2, XmlNode thisND3, XmlNode thisND4, XmlNode thisND5)
+        public void AddSession(XmlNode sessionNode, XmlNode connectionNode, XmlNode fileConnectionNode, XmlNode transferNode, XmlNode resultsNode)
         {
             #region generalVariables
 
@@ -54,9 +54,9 @@ namespace FileToOracle
             Label thisLeftLabel = new Label();
             thisLeftLabel.Content = "Session " + SessionCount;
 
-            if (thisND != null)
+            if (sessionNode != null)
             {
-                thisLeftLabel.Content = thisND.Attributes.GetNamedItem("sessionName", thisND.OwnerDocument.BaseURI).Value;
+                thisLeftLabel.Content = sessionNode.Attributes.GetNamedItem("sessionName", sessionNode.OwnerDocument.BaseURI).Value;
             }
 
             SessionCount++;
@@ -72,7 +72,7 @@ namespace FileToOracle
             thisClose.IsEnabled = true;
             thisClose.Name = "crossCntrl";
             thisClose.Tag = (currentIndex - 1).ToString();
-            thisClose.Click += new RoutedEventHandler(thisC_Click);
+            thisClose.Click += new RoutedEventHandler(CloseTab_Click);
             
             Panel.SetZIndex(thisClose,80);
             
@@ -88,7 +88,7 @@ namespace FileToOracle
             thisSave.IsEnabled = true;
             Panel.SetZIndex(thisSave, 80);
             thisSave.Tag = (currentIndex - 1).ToString();
-            thisSave.Click += new RoutedEventHandler(thisC2_Click);
+            thisSave.Click += new RoutedEventHandler(SaveTab_Click);
                
             thisGrid.Children.Add(thisSave);
             Grid.SetRow(thisSave, 0);
@@ -190,14 +190,14 @@ namespace FileToOracle
             Grid.SetColumn(thisSession.txtServerName, 1);
             tempGridRowCol.Children.Add(thisSession.txtServerName);
             
-            thisSession.thisCheck = new CheckBox();
-            thisSession.thisCheck.Height = 22;
-            thisSession.thisCheck.Content = "Use Windows Authentication";
-            thisSession.thisCheck.Checked += new RoutedEventHandler(thisCheck_Checked);
-            thisSession.thisCheck.Unchecked += new RoutedEventHandler(thisCheck_Unchecked);
-            Grid.SetRow(thisSession.thisCheck, 1);
-            Grid.SetColumn(thisSession.thisCheck, 1);
-            tempGridRowCol.Children.Add(thisSession.thisCheck);
+            thisSession.ChkUseWindowsAuthentication = new CheckBox();
+            thisSession.ChkUseWindowsAuthentication.Height = 22;
+            thisSession.ChkUseWindowsAuthentication.Content = "Use Windows Authentication";
+            thisSession.ChkUseWindowsAuthentication.Checked += new RoutedEventHandler(ChkUseWindowsAuthentication_Checked);
+            thisSession.ChkUseWindowsAuthentication.Unchecked += new RoutedEventHandler(ChkUseWindowsAuthentication_Unchecked);
+            Grid.SetRow(thisSession.ChkUseWindowsAuthentication, 1);
+            Grid.SetColumn(thisSession.ChkUseWindowsAuthentication, 1);
+            tempGridRowCol.Children.Add(thisSession.ChkUseWindowsAuthentication);
 
             Label thisLA1 = new Label();
             thisLA1.Content = "Username:";
@@ -228,13 +228,13 @@ namespace FileToOracle
             Grid.SetColumn(thisSession.txtPassword, 1);
             tempGridRowCol.Children.Add(thisSession.txtPassword);
 
-            if (thisND2 != null)
+            if (connectionNode != null)
             {
-                thisSession.txtServerName.Text = thisND2.Attributes.GetNamedItem("ServerName", thisND2.OwnerDocument.BaseURI).Value;
-                thisSession.thisCheck.IsChecked = (thisND2.Attributes.GetNamedItem("UsesWindowsAuthentication", thisND2.OwnerDocument.BaseURI).Value == "1") ? true : false;
-                thisSession.UseWindowsAuthentication = (thisND2.Attributes.GetNamedItem("UsesWindowsAuthentication", thisND2.OwnerDocument.BaseURI).Value == "1") ? true : false;
-                thisSession.txtUsername.Text = DataTransfer.StringCipher.Decrypt(thisND2.Attributes.GetNamedItem("Username", thisND2.OwnerDocument.BaseURI).Value, "<session-passphrase>");
-                thisSession.txtPassword.Password = DataTransfer.StringCipher.Decrypt(thisND2.Attributes.GetNamedItem("Password", thisND2.OwnerDocument.BaseURI).Value, "<session-passphrase>");
+                thisSession.txtServerName.Text = connectionNode.Attributes.GetNamedItem("ServerName", connectionNode.OwnerDocument.BaseURI).Value;
+                thisSession.ChkUseWindowsAuthentication.IsChecked = (connectionNode.Attributes.GetNamedItem("UsesWindowsAuthentication", connectionNode.OwnerDocument.BaseURI).Value == "1") ? true : false;
+                thisSession.UseWindowsAuthentication = (connectionNode.Attributes.GetNamedItem("UsesWindowsAuthentication", connectionNode.OwnerDocument.BaseURI).Value == "1") ? true : false;
+                thisSession.txtUsername.Text = DataTransfer.StringCipher.Decrypt(connectionNode.Attributes.GetNamedItem("Username", connectionNode.OwnerDocument.BaseURI).Value, "<session-passphrase>");
+                thisSession.txtPassword.Password = DataTransfer.StringCipher.Decrypt(connectionNode.Attributes.GetNamedItem("Password", connectionNode.OwnerDocument.BaseURI).Value, "<session-passphrase>");
             }
 
             Grid thisGridSavCon = new Grid();
@@ -562,9 +562,9 @@ namespace FileToOracle
             Grid.SetRow(tempGridRowColCon, 0);
             Grid.SetColumn(tempGridRowColCon, 0);
 
-            if (thisND3 != null)
+            if (fileConnectionNode != null)
             {
-                thisSession.txtFilePath.Text = thisND3.Attributes.GetNamedItem("File", thisND3.OwnerDocument.BaseURI).Value;
+                thisSession.txtFilePath.Text = fileConnectionNode.Attributes.GetNamedItem("File", fileConnectionNode.OwnerDocument.BaseURI).Value;
 
 
             }
@@ -1034,18 +1034,18 @@ namespace FileToOracle
 
 
 
-            if (thisND4 != null)
+            if (transferNode != null)
             {
-                thisSession.CmbDataBasesAvail.Text = thisND4.Attributes.GetNamedItem("DBName", thisND4.OwnerDocument.BaseURI).Value;
-                thisSession.txtSchemaTableName.Text = thisND4.Attributes.GetNamedItem("schemaTable", thisND4.OwnerDocument.BaseURI).Value;
-                thisSession.RecreateTableIfExists.IsChecked = (thisND4.Attributes.GetNamedItem("recreateIfExists", thisND4.OwnerDocument.BaseURI).Value == "1") ? true : false;
-                thisSession.thisHasFieldsEnclosedInQuotes.IsChecked = (thisND4.Attributes.GetNamedItem("hasFieldsEnclosedInQuotes", thisND4.OwnerDocument.BaseURI).Value == "1") ? true : false;
-                thisSession.txtDelimiter.Text = thisND4.Attributes.GetNamedItem("delimiter", thisND4.OwnerDocument.BaseURI).Value;
-                thisSession.ChkUsePrefixAsColumnNames.IsChecked = (thisND4.Attributes.GetNamedItem("UsePrefixAsColumnNames", thisND4.OwnerDocument.BaseURI).Value == "1") ? true : false;
-                thisSession.txtColumnPrefix.Text = thisND4.Attributes.GetNamedItem("PrefixAsColumnNames", thisND4.OwnerDocument.BaseURI).Value;
-                thisSession.ChkUseFileHeaderAsColumnNames.IsChecked = (thisND4.Attributes.GetNamedItem("UseFileHeaderAsColumnNames", thisND4.OwnerDocument.BaseURI).Value == "1") ? true : false;
-                thisSession.txtTableColumnWidth.Text = thisND4.Attributes.GetNamedItem("MaxColumnLength", thisND4.OwnerDocument.BaseURI).Value;
-                thisSession.txtMaxSimConnections.Text = thisND4.Attributes.GetNamedItem("MaxSessions", thisND4.OwnerDocument.BaseURI).Value;
+                thisSession.CmbDataBasesAvail.Text = transferNode.Attributes.GetNamedItem("DBName", transferNode.OwnerDocument.BaseURI).Value;
+                thisSession.txtSchemaTableName.Text = transferNode.Attributes.GetNamedItem("schemaTable", transferNode.OwnerDocument.BaseURI).Value;
+                thisSession.RecreateTableIfExists.IsChecked = (transferNode.Attributes.GetNamedItem("recreateIfExists", transferNode.OwnerDocument.BaseURI).Value == "1") ? true : false;
+                thisSession.thisHasFieldsEnclosedInQuotes.IsChecked = (transferNode.Attributes.GetNamedItem("hasFieldsEnclosedInQuotes", transferNode.OwnerDocument.BaseURI).Value == "1") ? true : false;
+                thisSession.txtDelimiter.Text = transferNode.Attributes.GetNamedItem("delimiter", transferNode.OwnerDocument.BaseURI).Value;
+                thisSession.ChkUsePrefixAsColumnNames.IsChecked = (transferNode.Attributes.GetNamedItem("UsePrefixAsColumnNames", transferNode.OwnerDocument.BaseURI).Value == "1") ? true : false;
+                thisSession.txtColumnPrefix.Text = transferNode.Attributes.GetNamedItem("PrefixAsColumnNames", transferNode.OwnerDocument.BaseURI).Value;
+                thisSession.ChkUseFileHeaderAsColumnNames.IsChecked = (transferNode.Attributes.GetNamedItem("UseFileHeaderAsColumnNames", transferNode.OwnerDocument.BaseURI).Value == "1") ? true : false;
+                thisSession.txtTableColumnWidth.Text = transferNode.Attributes.GetNamedItem("MaxColumnLength", transferNode.OwnerDocument.BaseURI).Value;
+                thisSession.txtMaxSimConnections.Text = transferNode.Attributes.GetNamedItem("MaxSessions", transferNode.OwnerDocument.BaseURI).Value;
             }
 
             thisSession.TransferButtonsGrid = new Grid();
@@ -1349,10 +1349,10 @@ namespace FileToOracle
             Grid.SetRow(tempGridRowCol0_1, 0);
             Grid.SetColumn(tempGridRowCol0_1, 0);
 
-            if (thisND5 != null)
+            if (resultsNode != null)
             {
-                thisSession.txtQueryResult.Text = thisND5.Attributes.GetNamedItem("QueryResult", thisND5.OwnerDocument.BaseURI).Value;
-                thisSession.txtQueryNotes.Text = thisND5.Attributes.GetNamedItem("QueryNotes", thisND5.OwnerDocument.BaseURI).Value;
+                thisSession.txtQueryResult.Text = resultsNode.Attributes.GetNamedItem("QueryResult", resultsNode.OwnerDocument.BaseURI).Value;
+                thisSession.txtQueryNotes.Text = resultsNode.Attributes.GetNamedItem("QueryNotes", resultsNode.OwnerDocument.BaseURI).Value;
 
             }
 
@@ -1448,9 +1448,9 @@ namespace FileToOracle
             
 
             string fileToLoad;
-            if (thisND3 != null)
+            if (fileConnectionNode != null)
             {
-                fileToLoad = thisND3.Attributes.GetNamedItem("File", thisND3.OwnerDocument.BaseURI).Value;
+                fileToLoad = fileConnectionNode.Attributes.GetNamedItem("File", fileConnectionNode.OwnerDocument.BaseURI).Value;
                 if (!string.IsNullOrEmpty(fileToLoad))
                 {
                     addFile(fileToLoad);

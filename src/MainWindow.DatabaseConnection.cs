@@ -19,7 +19,7 @@ namespace FileToOracle
     {
         #region Controls
         #region Connect Controls
-        private void thisCheck_Unchecked(object sender, RoutedEventArgs e)
+        private void ChkUseWindowsAuthentication_Unchecked(object sender, RoutedEventArgs e)
         {
             CurrentSession.UseWindowsAuthentication = false;
             if (CurrentSession.txtUsername != null)
@@ -32,7 +32,7 @@ namespace FileToOracle
             }
         }
 
-        private void thisCheck_Checked(object sender, RoutedEventArgs e)
+        private void ChkUseWindowsAuthentication_Checked(object sender, RoutedEventArgs e)
         {
             CurrentSession.UseWindowsAuthentication = true;
             if (CurrentSession.txtUsername != null)
@@ -543,7 +543,7 @@ namespace FileToOracle
             thisCCB.Height = 15;
             thisCCB.IsEnabled = true;
             thisCCB.Name = "crossCntrl";
-            thisCCB.Click += new RoutedEventHandler(thisC_RemoveFile);
+            thisCCB.Click += new RoutedEventHandler(RemoveFile_Click);
             CurrentSession.thisFileGrid.Children.Add(thisCCB);
             Grid.SetRow(thisCCB, 0);
             Grid.SetColumn(thisCCB, 2);

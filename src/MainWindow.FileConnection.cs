@@ -81,7 +81,7 @@ namespace FileToOracle
             }
         }
 
-        private void thisC_RemoveFile(object sender, RoutedEventArgs e)
+        private void RemoveFile_Click(object sender, RoutedEventArgs e)
         {
             #region RESET FILE TEST CONNECTION BUTTONS
             CurrentSession.txtFilePath.Text = "";

@@ -478,7 +478,7 @@ namespace FileToOracle
 
 
         
-        private void thisC_Click(object sender, RoutedEventArgs e)
+        private void CloseTab_Click(object sender, RoutedEventArgs e)
         {
             string strtag = ((CrossButton)sender).Tag.ToString();
 
@@ -681,7 +681,7 @@ namespace FileToOracle
 
             writefile.Close();
         }
-        private void thisC2_Click(object sender, RoutedEventArgs e)
+        private void SaveTab_Click(object sender, RoutedEventArgs e)
         {
             string strtag = ((SaveButton)sender).Tag.ToString();
             int itag = Convert.ToInt16(strtag);
@@ -734,14 +734,14 @@ namespace FileToOracle
                 this.CurrentSession = new TransferSession();
                 
                 var xmlDoc = File.ReadAllText(filename);
-                XmlDocument docMyPatientFile = new XmlDocument();
-                docMyPatientFile.XmlResolver = null;
-                docMyPatientFile.LoadXml(xmlDoc);
-                XmlNode xmlNodeApplication = docMyPatientFile.SelectSingleNode("FileToOracle");
-                XmlNode xmlNodeConn = docMyPatientFile.SelectSingleNode("FileToOracle//dataBaseConnection");
-                XmlNode xmlNodeFileConn = docMyPatientFile.SelectSingleNode("FileToOracle//fileConnection");
-                XmlNode xmlTransfer = docMyPatientFile.SelectSingleNode("FileToOracle//dataTransfer");
-                XmlNode xmlDataResults = docMyPatientFile.SelectSingleNode("FileToOracle//dataResults");
+                XmlDocument sessionDocument = new XmlDocument();
+                sessionDocument.XmlResolver = null;
+                sessionDocument.LoadXml(xmlDoc);
+                XmlNode xmlNodeApplication = sessionDocument.SelectSingleNode("FileToOracle");
+                XmlNode xmlNodeConn = sessionDocument.SelectSingleNode("FileToOracle//dataBaseConnection");
+                XmlNode xmlNodeFileConn = sessionDocument.SelectSingleNode("FileToOracle//fileConnection");
+                XmlNode xmlTransfer = sessionDocument.SelectSingleNode("FileToOracle//dataTransfer");
+                XmlNode xmlDataResults = sessionDocument.SelectSingleNode("FileToOracle//dataResults");
                 this.AddSession(xmlNodeApplication, xmlNodeConn, xmlNodeFileConn, xmlTransfer, xmlDataResults);
 
                 this.CurrentSession.SaveFilePath = filename;

@@ -119,7 +119,7 @@ namespace FileToOracle
                 thisCrossButton.IsEnabled = true;
                 thisCrossButton.Name = "crossCntrl";
                 thisCrossButton.Tag = Index.ToString();
-                thisCrossButton.Click += m_window.thisC_Click;
+                thisCrossButton.Click += m_window.CloseTab_Click;
                 System.Windows.Controls.Panel.SetZIndex(thisCrossButton, 80);
                 MyGrid.Children.Add(thisCrossButton);
                 Grid.SetRow(thisCrossButton, 0);
@@ -133,7 +133,7 @@ namespace FileToOracle
                 thisSaveButton.IsEnabled = true;
                 System.Windows.Controls.Panel.SetZIndex(thisSaveButton, 80);
                 thisSaveButton.Tag = Index.ToString();
-                thisSaveButton.Click += m_window.thisC2_Click;
+                thisSaveButton.Click += m_window.SaveTab_Click;
                 MyGrid.Children.Add(thisSaveButton);
                 Grid.SetRow(thisSaveButton, 0);
                 Grid.SetColumn(thisSaveButton, 1);
@@ -210,7 +210,7 @@ namespace FileToOracle
             public Label lblConnectionTestResult = null;
             public Label lblConnectionStatusResult = null;
 
-            public CheckBox thisCheck = null;
+            public CheckBox ChkUseWindowsAuthentication = null;
             public bool UseWindowsAuthentication = false;
 
             public TextBox txtServerName = null;
