@@ -74,8 +74,8 @@ namespace FileToOracle
                 var headers = dataRes.Item1;
                 var rows = dataRes.Item2;
 
-                Random heyRand = new Random();
-                int randVal = heyRand.Next(1, 10000);
+                Random random = new Random();
+                int randVal = random.Next(1, 10000);
                 string createStr = @"
         recordId_session_"+randVal+@" NUMBER GENERATED ALWAYS as IDENTITY(START with 1 INCREMENT by 1),";
                 string insertStr = @"
@@ -112,19 +112,19 @@ namespace FileToOracle
                      4000);
 
                 List<string[]>[] objrows = null;
-                int m_nThreadCnt = GetOptionForMaxSimultaneousConnectionsFromExecutingSession;
-                int m_nRecPerThread = 0;
+                int threadCount = GetOptionForMaxSimultaneousConnectionsFromExecutingSession;
+                int recordsPerThread = 0;
                 int mod = 0;
 
                 //initialize
-                ExecutingSession.m_NoOfThreadsNotYetCompleted = m_nThreadCnt;
+                ExecutingSession.m_NoOfThreadsNotYetCompleted = threadCount;
                 ExecutingSession.m_NoOfRecordsAdded = 0;
                 ExecutingSession.m_NoTotalRecordsToBeAdded = rows.Count;
 
-                m_nRecPerThread = (int)Math.Floor(rows.Count / (float)m_nThreadCnt);
-                mod = (int)(rows.Count % (float)m_nThreadCnt);
+                recordsPerThread = (int)Math.Floor(rows.Count / (float)threadCount);
+                mod = (int)(rows.Count % (float)threadCount);
 
-                objrows = DealRecords(rows.ToArray(), m_nRecPerThread, mod, m_nThreadCnt);
+                objrows = DealRecords(rows.ToArray(), recordsPerThread, mod, threadCount);
 
                 #endregion //General Request Setup
 
@@ -151,7 +151,7 @@ namespace FileToOracle
 
                 #region Execution
 
-                for (int Cntr = 0; Cntr < m_nThreadCnt; Cntr++)
+                for (int Cntr = 0; Cntr < threadCount; Cntr++)
                 {
                     Thread objth = new Thread(new ParameterizedThreadStart(Thread_Process));
                     if (Cntr <= objrows.Length - 1)
@@ -420,11 +420,11 @@ namespace FileToOracle
 
         }
 
-        public List<string[]>[] DealRecords(string[][] preProcessedResultSet, int nPerThread, int nMod, int m_nThreadCntAux)
+        public List<string[]>[] DealRecords(string[][] preProcessedResultSet, int nPerThread, int nMod, int threadCount)
         {
             List<string[]>[] objrows = null;
             List<int> modpartition = new List<int>();
-            for (int i = 0; i < m_nThreadCntAux; i++)
+            for (int i = 0; i < threadCount; i++)
                 modpartition.Add(i < nMod ? 1 : 0);
             int rowCnt = 0;
             int datacounter = 0;
@@ -432,8 +432,8 @@ namespace FileToOracle
             {
                 rowCnt = preProcessedResultSet.Length;
 
-                objrows = new List<string[]>[m_nThreadCntAux];
-                for (int i = 0; i < m_nThreadCntAux; i++)
+                objrows = new List<string[]>[threadCount];
+                for (int i = 0; i < threadCount; i++)
                 {
                     List<string[]> currentBuild = new List<string[]>();
                     for (int s = 0; s < nPerThread + modpartition[i]; s++)

@@ -33,15 +33,15 @@ namespace FileToOracle
                 {
                     if (files.Length > 0)
                     {
-                        string ExcelExtt = System.IO.Path.GetExtension(files[0]);
-                        string[] ExcelExtentions = new[] { ".txt", ".xls", ".xlsx", ".csv" };
+                        string fileExtension = System.IO.Path.GetExtension(files[0]);
+                        string[] validExtensions = new[] { ".txt", ".xls", ".xlsx", ".csv" };
                         bool isValid = false;
-                        foreach (string Valid in ExcelExtentions)
-                            if (ExcelExtt.Trim().ToUpper() == Valid.Trim().ToUpper()) { isValid = true; }
+                        foreach (string Valid in validExtensions)
+                            if (fileExtension.Trim().ToUpper() == Valid.Trim().ToUpper()) { isValid = true; }
 
                         if (!(isValid))
                         {
-                            MessageBoxResult result = System.Windows.MessageBox.Show(this, "The file extension (" + ExcelExtt + ") is not currently supported", "File Connection Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                            MessageBoxResult result = System.Windows.MessageBox.Show(this, "The file extension (" + fileExtension + ") is not currently supported", "File Connection Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
                             return;
                         }
