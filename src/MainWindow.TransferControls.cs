@@ -1,30 +1,20 @@
-#pragma warning disable 1591
-
 using System.Windows;
 
 namespace FileToOracle {
     
     
-    /// <summary>
-    /// MainWindow
-    /// </summary>
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector {
+    public partial class MainWindow : System.Windows.Window {
         
-        /// <summary>
-        /// CmbDataBasesAvail_PreviewKeyDown
-        /// </summary>
         private void CmbDataBasesAvail_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e) {
-            string text;
-            
             if ((this.CurrentSession.thisDBTools == null)) {
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                            System.Windows.MessageBoxResult noDBEngineConnectionEstablishedResult2 = MessageBox.Show(this, "No connection to Database Engine has been established", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            MessageBox.Show(this, "No connection to Database Engine has been established", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                         })));
             }
             else {
                 if ((this.CurrentSession.thisDBTools.CheckIsConnected() != true)) {
                     this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                                System.Windows.MessageBoxResult connectionToDBEngineServerIsFailedResult = MessageBox.Show(this, "The connection to the Database Engine is broken\nPlease Reconnect and try again", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                                MessageBox.Show(this, "The connection to the Database Engine is broken\nPlease Reconnect and try again", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                             })));
                 }
                 else {
@@ -46,26 +36,20 @@ namespace FileToOracle {
                             }
                         }
                     }
-                    else {
-                        text = this.CurrentSession.CmbDataBasesAvail.Text;
-                    }
                 }
             }
         }
         
-        /// <summary>
-        /// CmbDataBasesAvail_PreviewLostKeyboardFocus
-        /// </summary>
         private void CmbDataBasesAvail_PreviewLostKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e) {
             if ((this.CurrentSession.thisDBTools == null)) {
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                            System.Windows.MessageBoxResult noDBEngineConnectionEstablishedResult = MessageBox.Show(this, "No connection to Database Engine has been established", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            MessageBox.Show(this, "No connection to Database Engine has been established", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                         })));
             }
             else {
                 if ((this.CurrentSession.thisDBTools.CheckIsConnected() != true)) {
                     this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                                System.Windows.MessageBoxResult connectionToDBEngineServerIsFailedResult = MessageBox.Show(this, "The connection to the Database Engine is broken\nPlease Reconnect and try again", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                                MessageBox.Show(this, "The connection to the Database Engine is broken\nPlease Reconnect and try again", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                             })));
                 }
                 else {
@@ -76,11 +60,11 @@ namespace FileToOracle {
                     this.CurrentSession.lblDataTransferCheck.Content = "Checking DB..";
                     this.CurrentSession.imgDataTransferAction.Width = 23;
                     this.CurrentSession.imgDataTransferAction.Height = 23;
-                    System.Windows.Media.Imaging.BitmapImage bitmapImage2 = new System.Windows.Media.Imaging.BitmapImage();
-                    bitmapImage2.BeginInit();
-                    bitmapImage2.UriSource = new System.Uri("pack://application:,,,/Resources/image-ring_8.gif");
-                    bitmapImage2.EndInit();
-                    WpfAnimatedGif.ImageBehavior.SetAnimatedSource(this.CurrentSession.imgDataTransferAction, bitmapImage2);
+                    System.Windows.Media.Imaging.BitmapImage animation = new System.Windows.Media.Imaging.BitmapImage();
+                    animation.BeginInit();
+                    animation.UriSource = new System.Uri("pack://application:,,,/Resources/image-ring_8.gif");
+                    animation.EndInit();
+                    WpfAnimatedGif.ImageBehavior.SetAnimatedSource(this.CurrentSession.imgDataTransferAction, animation);
                     this.CurrentSession.DataTransferDBWorker = new System.ComponentModel.BackgroundWorker();
                     this.CurrentSession.DataTransferDBWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.DataTransferDBWorker_DoWork);
                     this.CurrentSession.DataTransferDBWorker.RunWorkerAsync();
@@ -88,21 +72,16 @@ namespace FileToOracle {
             }
         }
         
-        /// <summary>
-        /// CmbDataBasesAvail_PreviewMouseLeftButtonDown
-        /// </summary>
         private void CmbDataBasesAvail_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
-            string text;
-            
             if ((this.CurrentSession.thisDBTools == null)) {
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                            System.Windows.MessageBoxResult noDBEngineConnectionEstablishedResult2 = MessageBox.Show(this, "No connection to DB has been established", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            MessageBox.Show(this, "No connection to DB has been established", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                         })));
             }
             else {
                 if ((this.CurrentSession.thisDBTools.CheckIsConnected() != true)) {
                     this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                                System.Windows.MessageBoxResult connectionToDBEngineServerIsFailedResult = MessageBox.Show(this, "The connection to the DB is broken\nPlease Reconnect and try again", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                                MessageBox.Show(this, "The connection to the DB is broken\nPlease Reconnect and try again", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                             })));
                 }
                 else {
@@ -124,16 +103,10 @@ namespace FileToOracle {
                             }
                         }
                     }
-                    else {
-                        text = this.CurrentSession.CmbDataBasesAvail.Text;
-                    }
                 }
             }
         }
         
-        /// <summary>
-        /// DataTransferDBWorker_DoWork
-        /// </summary>
         private void DataTransferDBWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e) {
             this.CurrentSession.CmbDataBasesAvail.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
                         this.CurrentSession.DBName = this.CurrentSession.CmbDataBasesAvail.Text;
@@ -148,29 +121,29 @@ namespace FileToOracle {
                 this.CurrentSession.DataTransferStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
                             if ((this.CurrentSession.DatabaseStatusCheckMark == null)) {
                                 this.CurrentSession.DataTransferStatusGrid.Children.Remove(this.CurrentSession.DatabaseStatusErrorCross);
-                                System.Windows.Style checkMarkCheckMarkButtonTabColored = CheckMarkTab["CheckMarkButton"] as System.Windows.Style;
-                                CheckMarkButton resultAndErrorCheckMark2 = new CheckMarkButton();
-                                resultAndErrorCheckMark2.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                                resultAndErrorCheckMark2.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                                resultAndErrorCheckMark2.Style = checkMarkCheckMarkButtonTabColored;
-                                resultAndErrorCheckMark2.Width = 15;
-                                resultAndErrorCheckMark2.Height = 15;
-                                resultAndErrorCheckMark2.IsEnabled = true;
-                                resultAndErrorCheckMark2.Name = "checkMbCon";
-                                System.Windows.Controls.Grid.SetRow(resultAndErrorCheckMark2, 0);
-                                System.Windows.Controls.Grid.SetColumn(resultAndErrorCheckMark2, 2);
-                                this.CurrentSession.DataTransferStatusGrid.Children.Add(resultAndErrorCheckMark2);
-                                this.CurrentSession.DatabaseStatusCheckMark = resultAndErrorCheckMark2;
+                                System.Windows.Style checkMarkStyle = CheckMarkTab["CheckMarkButton"] as System.Windows.Style;
+                                CheckMarkButton checkMark = new CheckMarkButton();
+                                checkMark.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                                checkMark.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                                checkMark.Style = checkMarkStyle;
+                                checkMark.Width = 15;
+                                checkMark.Height = 15;
+                                checkMark.IsEnabled = true;
+                                checkMark.Name = "checkMbCon";
+                                System.Windows.Controls.Grid.SetRow(checkMark, 0);
+                                System.Windows.Controls.Grid.SetColumn(checkMark, 2);
+                                this.CurrentSession.DataTransferStatusGrid.Children.Add(checkMark);
+                                this.CurrentSession.DatabaseStatusCheckMark = checkMark;
                             }
                             this.CurrentSession.DataTransferStatusGrid.Children.Remove(this.CurrentSession.imgDataTransferAction);
-                            System.Windows.Controls.Image progressGif3 = new System.Windows.Controls.Image();
-                            progressGif3.Width = 23;
-                            progressGif3.Height = 23;
-                            progressGif3.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            this.CurrentSession.DataTransferStatusGrid.Children.Add(progressGif3);
-                            System.Windows.Controls.Grid.SetRow(progressGif3, 2);
-                            System.Windows.Controls.Grid.SetColumn(progressGif3, 1);
-                            this.CurrentSession.imgDataTransferAction = progressGif3;
+                            System.Windows.Controls.Image actionImage = new System.Windows.Controls.Image();
+                            actionImage.Width = 23;
+                            actionImage.Height = 23;
+                            actionImage.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                            this.CurrentSession.DataTransferStatusGrid.Children.Add(actionImage);
+                            System.Windows.Controls.Grid.SetRow(actionImage, 2);
+                            System.Windows.Controls.Grid.SetColumn(actionImage, 1);
+                            this.CurrentSession.imgDataTransferAction = actionImage;
                             this.CurrentSession.lblDataTransferCheck.Content = "";
                         })));
                 this.CurrentSession.lblDatabaseConnectionResult.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
@@ -188,19 +161,19 @@ namespace FileToOracle {
                 if ((this.CurrentSession.DatabaseStatusCheckMark != null)) {
                     this.CurrentSession.DataTransferStatusGrid.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
                                 this.CurrentSession.DataTransferStatusGrid.Children.Remove(this.CurrentSession.DatabaseStatusCheckMark);
-                                System.Windows.Style errorCrossErrorButtonCrossTabColored = ErrorCrossTab["ErrorCrossButton"] as System.Windows.Style;
-                                ErrorCrossButton resultAndErrorMark2 = new ErrorCrossButton();
-                                resultAndErrorMark2.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                                resultAndErrorMark2.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                                resultAndErrorMark2.Style = errorCrossErrorButtonCrossTabColored;
-                                resultAndErrorMark2.Width = 15;
-                                resultAndErrorMark2.Height = 15;
-                                resultAndErrorMark2.IsEnabled = true;
-                                resultAndErrorMark2.Name = "checkMbRes";
-                                System.Windows.Controls.Grid.SetRow(resultAndErrorMark2, 0);
-                                System.Windows.Controls.Grid.SetColumn(resultAndErrorMark2, 2);
-                                this.CurrentSession.DataTransferStatusGrid.Children.Add(resultAndErrorMark2);
-                                this.CurrentSession.DatabaseStatusErrorCross = resultAndErrorMark2;
+                                System.Windows.Style errorCrossStyle = ErrorCrossTab["ErrorCrossButton"] as System.Windows.Style;
+                                ErrorCrossButton errorCross = new ErrorCrossButton();
+                                errorCross.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                                errorCross.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                                errorCross.Style = errorCrossStyle;
+                                errorCross.Width = 15;
+                                errorCross.Height = 15;
+                                errorCross.IsEnabled = true;
+                                errorCross.Name = "checkMbRes";
+                                System.Windows.Controls.Grid.SetRow(errorCross, 0);
+                                System.Windows.Controls.Grid.SetColumn(errorCross, 2);
+                                this.CurrentSession.DataTransferStatusGrid.Children.Add(errorCross);
+                                this.CurrentSession.DatabaseStatusErrorCross = errorCross;
                                 this.CurrentSession.DatabaseStatusCheckMark = null;
                             })));
                 }
@@ -224,9 +197,6 @@ namespace FileToOracle {
             }
         }
         
-        /// <summary>
-        /// MutuallyExclusiveHeaderOption_Click
-        /// </summary>
         private void MutuallyExclusiveHeaderOption_Click(object sender, System.Windows.RoutedEventArgs e) {
             System.Windows.Controls.CheckBox thisCheckBox = ((System.Windows.Controls.CheckBox)(sender));
             if ((thisCheckBox.Name == "ChkUseFileHeaderAsColumnNames")) {
@@ -251,38 +221,26 @@ namespace FileToOracle {
             }
         }
         
-        /// <summary>
-        /// btnPreviewColumn_Click
-        /// </summary>
         private void btnPreviewColumn_Click(object sender, System.Windows.RoutedEventArgs e) {
             ColumnPreviewWindow columnPreviewWin = new ColumnPreviewWindow(this);
             columnPreviewWin.Owner = this;
             columnPreviewWin.Show();
         }
         
-        /// <summary>
-        /// PreFileBtn_Click
-        /// </summary>
         private void PreFileBtn_Click(object sender, System.Windows.RoutedEventArgs e) {
             FilePreviewWindow filewin = new FilePreviewWindow(this);
             filewin.Owner = this;
             filewin.Show();
         }
         
-        /// <summary>
-        /// thisStopBtn_Click
-        /// </summary>
         private void thisStopBtn_Click(object sender, System.Windows.RoutedEventArgs e) {
             this.ExecutingSession.m_abort = true;
         }
         
-        /// <summary>
-        /// thisPlayBtn_Click
-        /// </summary>
         private void thisPlayBtn_Click(object sender, System.Windows.RoutedEventArgs e) {
             if (this.IsExecuting) {
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, ((System.Action)(() => {
-                            System.Windows.MessageBoxResult connectionToDBEngineServerIsFailedResult2 = MessageBox.Show(this, "Cannot change session while transferring data.\n Please wait until session is done ex" +
+                            MessageBox.Show(this, "Cannot change session while transferring data.\n Please wait until session is done ex" +
                                     "ecuting.", "Session Execution in Progress", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         })));
             }
@@ -291,17 +249,17 @@ namespace FileToOracle {
                 this.ExecutingSession.eventHandler.Reset();
                 if (((this.ExecutingSession.thisDBTools == null) 
                             || (this.ExecutingSession.thisDBTools.IsConnected != true))) {
-                    System.Windows.MessageBoxResult connectionToDBEngineServerIsFailedResult = MessageBox.Show(this, "The connection to the Database Engine Server has not been set or it appears to be brok" +
+                    MessageBox.Show(this, "The connection to the Database Engine Server has not been set or it appears to be brok" +
                             "en", "Database Engine Server Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
                 else {
                     if (string.IsNullOrEmpty(this.ExecutingSession.strFileName)) {
-                        System.Windows.MessageBoxResult fileNameIsIncorrectResult = MessageBox.Show(this, "No valid path to the file has been specified", "File Path Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                        MessageBox.Show(this, "No valid path to the file has been specified", "File Path Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                     }
                     else {
                         if ((this.ExecutingSession.FileType == TransferSession.FileConnectionType.Text)) {
                             if ((this.ExecutingSession.FileConnectionTxt == null)) {
-                                System.Windows.MessageBoxResult txtFileConenctionSetResult = MessageBox.Show(this, "The connection to the file [" 
+                                MessageBox.Show(this, "The connection to the file [" 
                                                 + (this.ExecutingSession.strFileName + "] has not been properly set"), "File Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                                 return;
                             }
@@ -309,14 +267,14 @@ namespace FileToOracle {
                         else {
                             if ((this.ExecutingSession.FileType == TransferSession.FileConnectionType.Csv)) {
                                 if ((this.ExecutingSession.FileConnectionCsv == null)) {
-                                    System.Windows.MessageBoxResult csvFileConenctionSetResult = MessageBox.Show(this, "The connection to the file [" 
+                                    MessageBox.Show(this, "The connection to the file [" 
                                                     + (this.ExecutingSession.strFileName + "] has not been properly set"), "File Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                                     return;
                                 }
                             }
                             else {
                                 if ((this.ExecutingSession.FileConnectionExcel == null)) {
-                                    System.Windows.MessageBoxResult excelFileConenctionSetResult = MessageBox.Show(this, "The connection to the file [" 
+                                    MessageBox.Show(this, "The connection to the file [" 
                                                     + (this.ExecutingSession.strFileName + "] has not been properly set"), "File Connection Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                                     return;
                                 }
@@ -324,11 +282,11 @@ namespace FileToOracle {
                         }
                         if ((string.IsNullOrEmpty(this.ExecutingSession.DBName) 
                                     || ((string)(this.ExecutingSession.lblDatabaseConnectionResult.Content) != "Connected"))) {
-                            System.Windows.MessageBoxResult dbNameIsIncorrectResult = MessageBox.Show(this, "The connection to the database has not been set or it appears to be broken", "Database Connection Server Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            MessageBox.Show(this, "The connection to the database has not been set or it appears to be broken", "Database Connection Server Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                         }
                         else {
                             if (string.IsNullOrEmpty(this.ExecutingSession.txtSchemaTableName.Text.Trim())) {
-                                System.Windows.MessageBoxResult schemaTableNameIsIncorrectResult = MessageBox.Show(this, "Schema.TableName appear to be incorrect. Please specify it as follows [Schema].[Table" +
+                                MessageBox.Show(this, "Schema.TableName appear to be incorrect. Please specify it as follows [Schema].[Table" +
                                         "Name]", "Table Name Parameter Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                             }
                             else {
@@ -340,19 +298,19 @@ namespace FileToOracle {
                                 this.ExecutingSession.thisProgBar.Maximum = 0;
                                 this.ExecutingSession.thisProgBar.Value = 0;
                                 this.ExecutingSession.TransferButtonsGrid.Children.Remove(this.ExecutingSession.thisPlayBtn);
-                                System.Windows.Style stopStopButtonStopTabColored = StopTab["StopButton"] as System.Windows.Style;
-                                StopButton resultAndErrorPlayButton = new StopButton();
-                                resultAndErrorPlayButton.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
-                                resultAndErrorPlayButton.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                                resultAndErrorPlayButton.Style = stopStopButtonStopTabColored;
-                                resultAndErrorPlayButton.Width = 45;
-                                resultAndErrorPlayButton.Height = 45;
-                                resultAndErrorPlayButton.IsEnabled = true;
-                                resultAndErrorPlayButton.Click += new System.Windows.RoutedEventHandler(this.thisStopBtn_Click);
-                                System.Windows.Controls.Grid.SetRow(resultAndErrorPlayButton, 0);
-                                System.Windows.Controls.Grid.SetColumn(resultAndErrorPlayButton, 1);
-                                this.ExecutingSession.TransferButtonsGrid.Children.Add(resultAndErrorPlayButton);
-                                this.ExecutingSession.thisStopBtn = resultAndErrorPlayButton;
+                                System.Windows.Style stopStyle = StopTab["StopButton"] as System.Windows.Style;
+                                StopButton stopButton = new StopButton();
+                                stopButton.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+                                stopButton.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+                                stopButton.Style = stopStyle;
+                                stopButton.Width = 45;
+                                stopButton.Height = 45;
+                                stopButton.IsEnabled = true;
+                                stopButton.Click += new System.Windows.RoutedEventHandler(this.thisStopBtn_Click);
+                                System.Windows.Controls.Grid.SetRow(stopButton, 0);
+                                System.Windows.Controls.Grid.SetColumn(stopButton, 1);
+                                this.ExecutingSession.TransferButtonsGrid.Children.Add(stopButton);
+                                this.ExecutingSession.thisStopBtn = stopButton;
                                 this.ExecutingSession.DataTransferWorker = new System.ComponentModel.BackgroundWorker();
                                 this.ExecutingSession.DataTransferWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.DataTransferWorker_DoWork);
                                 this.ExecutingSession.DataTransferWorker.RunWorkerAsync();
