@@ -399,9 +399,9 @@ namespace FileToOracle
                         }
                         if (cnt > 0)
                         {
-                            double percent = (double)((double)cnt / (double)ExecutingSession.m_NoTotalRecordsToBeAdded);
+                            double percent = (double)cnt / ExecutingSession.m_NoTotalRecordsToBeAdded;
 
-                            double specifiedVal = (double)(percent * ExecutingSession.Min_Max_Diff);
+                            double specifiedVal = percent * ExecutingSession.Min_Max_Diff;
 
                             double calcVal = ExecutingSession.thisProgBar.Minimum + specifiedVal;
 

@@ -100,12 +100,6 @@ namespace FileToOracle
                                 "Max Pool Size=" + MaximumPoolSize + ";" +
                                 "Connection Timeout=" + ConnectionTimeout;
 
-            OracleConnectionString = "Data Source=" + DataSourceOracle + ";" +
-                                "User Id=" + OracleUsername + ";" +
-                                "Password=" + OraclePassword + ";" +
-                                "Max Pool Size=" + MaximumPoolSize + ";" +
-                                "Connection Timeout=" + ConnectionTimeout;
-
             if (CurrentSession.UseWindowsAuthentication)
             {
                 OracleConnectionString = "Integrated Security=SSPI;" +
@@ -273,12 +267,6 @@ namespace FileToOracle
                             "Max Pool Size=" + MaximumPoolSize + ";" +
                             "Connection Timeout=" + ConnectionTimeout;
 
-        OracleConnectionString = "Data Source=" + DataSourceOracle + ";" +
-                            "User Id=" + OracleUsername + ";" +
-                            "Password=" + OraclePassword + ";" +
-                            "Max Pool Size=" + MaximumPoolSize + ";" +
-                            "Connection Timeout=" + ConnectionTimeout;
-
         if (CurrentSession.UseWindowsAuthentication)
         {
             OracleConnectionString = "Integrated Security=SSPI;" +
@@ -394,7 +382,7 @@ namespace FileToOracle
             }
 
             string cs2007 = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0} ; Extended Properties=\"Excel 12.0;HDR=No;IMEX=1;ImportedMixedTypes=Text;\"",
-                                (object)filePath);
+                                filePath);
 
             try
             {
