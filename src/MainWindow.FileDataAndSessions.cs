@@ -65,13 +65,13 @@ namespace FileToOracle
                             {
                                 if (i == 0)
                                 {
-                                    List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
-                                    if (jj.Count > 0)
+                                    List<ColumnName> repeated = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
+                                    if (repeated.Count > 0)
                                     {
-                                        int ii = jj.Max(x => x.IdxCol);
-                                        ii++;
-                                        uniqueList.Add(new ColumnName(row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), ii));
-                                        headerNames[j] = row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + ii.ToString();
+                                        int repeatNumber = repeated.Max(x => x.IdxCol);
+                                        repeatNumber++;
+                                        uniqueList.Add(new ColumnName(row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), repeatNumber));
+                                        headerNames[j] = row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString();
                                     }
                                     else
                                     {
@@ -137,13 +137,13 @@ namespace FileToOracle
                                 {
                                     if (i == 0)
                                     {
-                                        List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
-                                        if (jj.Count > 0)
+                                        List<ColumnName> repeated = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
+                                        if (repeated.Count > 0)
                                         {
-                                            int ii = jj.Max(x => x.IdxCol);
-                                            ii++;
-                                            uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), ii));
-                                            headerNames[idxInner] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + ii.ToString();
+                                            int repeatNumber = repeated.Max(x => x.IdxCol);
+                                            repeatNumber++;
+                                            uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), repeatNumber));
+                                            headerNames[idxInner] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString();
                                             idxInner++;
                                         }
                                         else
@@ -220,13 +220,13 @@ namespace FileToOracle
                                 {
                                     if (i == 0)
                                     {
-                                        List<ColumnName> jj = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
-                                        if (jj.Count > 0)
+                                        List<ColumnName> repeated = uniqueList.FindAll(delegate (ColumnName x) { return x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""); });
+                                        if (repeated.Count > 0)
                                         {
-                                            int ii = jj.Max(x => x.IdxCol);
-                                            ii++;
-                                            uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), ii));
-                                            headerNames[idxInner] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + ii.ToString();
+                                            int repeatNumber = repeated.Max(x => x.IdxCol);
+                                            repeatNumber++;
+                                            uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), repeatNumber));
+                                            headerNames[idxInner] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString();
                                             idxInner++;
                                         }
                                         else

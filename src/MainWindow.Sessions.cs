@@ -92,16 +92,16 @@ namespace FileToOracle
                 RowDefinition Row0 = new RowDefinition();
                 Row0.Height = new GridLength(25, GridUnitType.Pixel);
                 MyGrid.RowDefinitions.Add(Row0);
-                ColumnDefinition C1Colum2 = new ColumnDefinition();
-                C1Colum2.Width = new System.Windows.GridLength(0, GridUnitType.Auto);
-                ColumnDefinition C1Colum3 = new ColumnDefinition();
-                C1Colum3.Width = new System.Windows.GridLength(25, GridUnitType.Pixel);
-                ColumnDefinition C1Colum5 = new ColumnDefinition();
-                C1Colum5.Width = new System.Windows.GridLength(25, GridUnitType.Pixel);
+                ColumnDefinition titleColumn = new ColumnDefinition();
+                titleColumn.Width = new System.Windows.GridLength(0, GridUnitType.Auto);
+                ColumnDefinition saveColumn = new ColumnDefinition();
+                saveColumn.Width = new System.Windows.GridLength(25, GridUnitType.Pixel);
+                ColumnDefinition closeColumn = new ColumnDefinition();
+                closeColumn.Width = new System.Windows.GridLength(25, GridUnitType.Pixel);
 
-                MyGrid.ColumnDefinitions.Add(C1Colum2);
-                MyGrid.ColumnDefinitions.Add(C1Colum3);
-                MyGrid.ColumnDefinitions.Add(C1Colum5);
+                MyGrid.ColumnDefinitions.Add(titleColumn);
+                MyGrid.ColumnDefinitions.Add(saveColumn);
+                MyGrid.ColumnDefinitions.Add(closeColumn);
 
                 MyGrid.ClipToBounds = true;
                 Label thisTitleLabel = new Label();
