@@ -386,9 +386,11 @@ namespace FileToOracle
 
             try
             {
-                OleDbConnection tmpconn = new OleDbConnection(cs2007);
-                tmpconn.Open();
-                tmpconn.Close();
+                using (OleDbConnection tmpconn = new OleDbConnection(cs2007))
+                {
+                    tmpconn.Open();
+                    tmpconn.Close();
+                }
                 return true;
             }
             catch (Exception ex)

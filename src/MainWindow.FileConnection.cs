@@ -219,6 +219,9 @@ namespace FileToOracle
                     case ".XLSX":
                         CurrentSession.FileType = TransferSession.FileConnectionType.Excel;
                         break;
+                    default:
+                        CurrentSession.FileType = null;
+                        break;
 
                 }
                 if (CurrentSession.FileType == TransferSession.FileConnectionType.Text)
@@ -423,6 +426,9 @@ namespace FileToOracle
                         break;
                     case ".XLSX":
                         CurrentSession.FileType = TransferSession.FileConnectionType.Excel;
+                        break;
+                    default:
+                        CurrentSession.FileType = null;
                         break;
 
                 }
