@@ -105,7 +105,10 @@ namespace FileToOracle
                                         // since a datatable doesn't accept duplicate column names.
                                         int number2AddToRepeatedColumn = columnNames.FindAll(xls => xls.NameCol == row.ItemArray[i].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "")).Max(x => x.IdxCol);
                                         number2AddToRepeatedColumn++;
+                                        while (columnNames.Exists(xls => xls.NameCol == row.ItemArray[i].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + number2AddToRepeatedColumn.ToString()))
+                                        { number2AddToRepeatedColumn++; }
                                         columnNames.Add(new MainWindow.ColumnName(row.ItemArray[i].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), number2AddToRepeatedColumn));
+                                        columnNames.Add(new MainWindow.ColumnName(row.ItemArray[i].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + number2AddToRepeatedColumn.ToString(), 0));
                                         Data2Return.Columns.Add(row.ItemArray[i].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + number2AddToRepeatedColumn.ToString());
                                     }
                                     else
@@ -159,7 +162,10 @@ namespace FileToOracle
                                         {
                                             int number2AddToRepeatedColumn = repeated.Max(x => x.IdxCol);
                                             number2AddToRepeatedColumn++;
+                                            while (columnNames.Exists(xls => xls.NameCol == colName + number2AddToRepeatedColumn.ToString()))
+                                            { number2AddToRepeatedColumn++; }
                                             columnNames.Add(new MainWindow.ColumnName(colName, number2AddToRepeatedColumn));
+                                            columnNames.Add(new MainWindow.ColumnName(colName + number2AddToRepeatedColumn.ToString(), 0));
                                             Data2Return.Columns.Add(colName + number2AddToRepeatedColumn.ToString());
                                         }
                                         else
@@ -222,7 +228,10 @@ namespace FileToOracle
                                         {
                                             int number2AddToRepeatedColumn = repeated.Max(x => x.IdxCol);
                                             number2AddToRepeatedColumn++;
+                                            while (columnNames.Exists(xls => xls.NameCol == colName + number2AddToRepeatedColumn.ToString()))
+                                            { number2AddToRepeatedColumn++; }
                                             columnNames.Add(new MainWindow.ColumnName(colName, number2AddToRepeatedColumn));
+                                            columnNames.Add(new MainWindow.ColumnName(colName + number2AddToRepeatedColumn.ToString(), 0));
                                             Data2Return.Columns.Add(colName + number2AddToRepeatedColumn.ToString());
                                         }
                                         else

@@ -88,7 +88,10 @@ namespace FileToOracle
                                         {
                                             int idx = lastCol.Max(x => x.IdxCol);
                                             idx++;
+                                            while (lFileFields.Exists(xls => xls.NameCol == row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString()))
+                                            { idx++; }
                                             lFileFields.Add(new MainWindow.ColumnName(row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), idx));
+                                            lFileFields.Add(new MainWindow.ColumnName(row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString(), 0));
                                             data.Columns.Add(row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString());
                                         }
                                         else
@@ -157,7 +160,10 @@ namespace FileToOracle
                                             {
                                                 int idx = lastCol.Max(x => x.IdxCol);
                                                 idx++;
+                                                while (lFileFields.Exists(xls => xls.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString()))
+                                                { idx++; }
                                                 lFileFields.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), idx));
+                                                lFileFields.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString(), 0));
                                                 data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString());
                                             }
                                             else
@@ -238,7 +244,10 @@ namespace FileToOracle
                                             {
                                                 int idx = lastCol.Max(x => x.IdxCol);
                                                 idx++;
+                                                while (lFileFields.Exists(xls => xls.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString()))
+                                                { idx++; }
                                                 lFileFields.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), idx));
+                                                lFileFields.Add(new MainWindow.ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString(), 0));
                                                 data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + idx.ToString());
                                             }
                                             else

@@ -70,7 +70,10 @@ namespace FileToOracle
                                     {
                                         int repeatNumber = repeated.Max(x => x.IdxCol);
                                         repeatNumber++;
+                                        while (uniqueList.Exists(x => x.NameCol == row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString()))
+                                        { repeatNumber++; }
                                         uniqueList.Add(new ColumnName(row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), repeatNumber));
+                                        uniqueList.Add(new ColumnName(row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString(), 0));
                                         headerNames[j] = row.ItemArray[j].ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString();
                                     }
                                     else
@@ -142,7 +145,10 @@ namespace FileToOracle
                                         {
                                             int repeatNumber = repeated.Max(x => x.IdxCol);
                                             repeatNumber++;
+                                            while (uniqueList.Exists(x => x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString()))
+                                            { repeatNumber++; }
                                             uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), repeatNumber));
+                                            uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString(), 0));
                                             headerNames[idxInner] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString();
                                             idxInner++;
                                         }
@@ -225,7 +231,10 @@ namespace FileToOracle
                                         {
                                             int repeatNumber = repeated.Max(x => x.IdxCol);
                                             repeatNumber++;
+                                            while (uniqueList.Exists(x => x.NameCol == field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString()))
+                                            { repeatNumber++; }
                                             uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""), repeatNumber));
+                                            uniqueList.Add(new ColumnName(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString(), 0));
                                             headerNames[idxInner] = field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", "") + repeatNumber.ToString();
                                             idxInner++;
                                         }
