@@ -172,7 +172,7 @@ namespace FileToOracle
                                                 data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                             }
                                         }
-                                        else
+                                        else if (j < data.Columns.Count)
                                         {
                                             dr[j] = field.ToString();
                                             j++;
@@ -256,7 +256,7 @@ namespace FileToOracle
                                                 data.Columns.Add(field.ToString().Trim().Replace(Environment.NewLine, "").Replace(" ", ""));
                                             }
                                         }
-                                        else
+                                        else if (j < data.Columns.Count)
                                         {
                                             dr[j] = field.ToString();
                                             j++;
@@ -342,6 +342,10 @@ namespace FileToOracle
                                 {
                                     data.Rows.Add(dr);
                                 }
+                                else
+                                {
+                                    data.Rows.Add(localResults);
+                                }
                                 if (i > 140)
                                 { break; }
                                 i++;
@@ -389,7 +393,7 @@ namespace FileToOracle
                                             data.Columns.Add(strColumnPrefix + k.ToString());
                                             k++;
                                         }
-                                        else
+                                        else if (j < data.Columns.Count)
                                         {
                                             dr[j] = field.ToString();
                                             j++;
@@ -398,6 +402,10 @@ namespace FileToOracle
                                     if (i > 1)
                                     {
                                         data.Rows.Add(dr);
+                                    }
+                                    else
+                                    {
+                                        data.Rows.Add(fieldData);
                                     }
                                     if (i > 140)
                                     { break; }
@@ -457,7 +465,7 @@ namespace FileToOracle
                                             data.Columns.Add(strColumnPrefix + k.ToString());
                                             k++;
                                         }
-                                        else
+                                        else if (j < data.Columns.Count)
                                         {
                                             dr[j] = field.ToString();
                                             j++;
@@ -466,6 +474,10 @@ namespace FileToOracle
                                     if (i > 1)
                                     {
                                         data.Rows.Add(dr);
+                                    }
+                                    else
+                                    {
+                                        data.Rows.Add(fieldData);
                                     }
                                     if (i > 140)
                                     { break; }

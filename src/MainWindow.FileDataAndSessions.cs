@@ -312,6 +312,7 @@ namespace FileToOracle
                             if (i == 0)
                             {
                                 headerNames = new string[row.ItemArray.Length];
+                                filevalues.Add(Array.ConvertAll(row.ItemArray, cell => cell.ToString()));
                             }
                             else
                             {
@@ -365,6 +366,7 @@ namespace FileToOracle
                                 if (i == 0)
                                 {
                                     headerNames = new string[fieldValues.Length];
+                                    filevalues.Add(fieldValues);
                                 }
                                 else
                                 {
@@ -432,6 +434,7 @@ namespace FileToOracle
                                 if (i == 0)
                                 {
                                     headerNames = new string[fieldValues.Length];
+                                    filevalues.Add(fieldValues);
                                 }
                                 else
                                 {
