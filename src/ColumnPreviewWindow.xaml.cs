@@ -15,6 +15,7 @@ using WpfAnimatedGif;
 using System.Windows.Media.Animation;
 using System.Windows.Markup;
 using AutoUpdater;
+using DataTransfer;
 
 namespace FileToOracle
 {
@@ -128,6 +129,9 @@ namespace FileToOracle
                         }
                         catch (Exception ex)
                         {
+                            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
 
@@ -196,6 +200,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionTxt = null;
                             }
+                            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
 
@@ -262,6 +269,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionCsv = null;
                             }
+                            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
                 }
@@ -324,6 +334,9 @@ namespace FileToOracle
                         }
                         catch (Exception ex)
                         {
+                            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
 
@@ -377,6 +390,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionTxt = null;
                             }
+                            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
 
@@ -426,6 +442,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionCsv = null;
                             }
+                            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
                 }

@@ -12,6 +12,7 @@ using System.Data;
 using AutoUpdater;
 using System.ComponentModel;
 using FileToOracle;
+using DataTransfer;
 
 namespace FileToOracle
 {
@@ -124,6 +125,9 @@ namespace FileToOracle
                         }
                         catch (Exception ex)
                         {
+                            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
                     //FILE IS a TXT FILE:
@@ -208,6 +212,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionTxt = null;
                             }
+                            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
                     //Data is a CSV FILE
@@ -292,6 +299,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionCsv = null;
                             }
+                            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
 
@@ -361,6 +371,9 @@ namespace FileToOracle
                         }
                         catch (Exception ex)
                         {
+                            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
                     //FILE IS a TXT FILE:
@@ -433,6 +446,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionTxt = null;
                             }
+                            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
                     //Data is a CSV FILE
@@ -505,6 +521,9 @@ namespace FileToOracle
                             {
                                 thisMainWindow.CurrentSession.FileConnectionCsv = null;
                             }
+                            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                                Error.showError(ex, this)
+                            ));
                         }
                     }
 
